@@ -1,0 +1,68 @@
+using UnityEngine;
+
+/// <summary>
+/// Pause-menu button that quits the application when a touch ends inside it.
+/// </summary>
+public class MenuExitGameScript : MonoBehaviour {
+	
+	public Color selectColor = Color.grey;
+	
+	private Color startColor = Color.white;
+	
+	void Start()
+	{
+		if (guiTexture != null)
+		{
+			startColor = guiTexture.color;
+		}
+	}
+	
+	void Update()
+	{
+		if (guiTexture != null)
+		{
+			guiTexture.color = startColor;
+		}
+		
+		if (MenuScript.MenuVisible)
+		{
+			Rect screenRect = new Rect();
+			if (guiText != null)
+			{
+				screenRect = guiText.GetScreenRect();
+			}
+			else if (guiTexture != null)
+			{
+				screenRect = guiTexture.GetScreenRect();
+			}
+			
+			if (MainScript.TouchCount() > 0)
+			{
+			    for (int index = 0; index < MainScript.TouchCount(); ++index)
+			    {
+					Vector2 position;
+					int id;
+					bool isNew;
+					bool isEnd;
+					MainScript.TouchGet(index, out position, out id, out isNew, out isEnd);
+					
+					if (screenRect.Contains(position))
+					{
+						if (guiTexture != null)
+						{
+							guiTexture.color = selectColor;
+						}
+						
+						// React on release, not press, so dragging a finger onto the button does
+						// not quit at once.
+						if (isEnd)
+						{
+							Application.Quit();
+						}
+						break;
+					}
+				}
+			}
+		}
+	}
+}

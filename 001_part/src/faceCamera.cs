@@ -1,0 +1,17 @@
+using UnityEngine;
+
+public class faceCamera : MonoBehaviour {
+ public Camera m_Camera;
+void Awake()
+{
+    // This overwrites any camera set in the inspector and needs a camera tagged MainCamera at
+    // Awake.
+    m_Camera = Camera.main;
+}
+ void Update()
+ {
+     // Forward and up both follow the camera's up axis, so this tracks the camera's rotation, not
+     // its position.
+     transform.LookAt(transform.position + m_Camera.transform.rotation * Vector3.up, m_Camera.transform.rotation * Vector3.up);
+ }
+}
