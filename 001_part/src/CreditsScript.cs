@@ -85,7 +85,7 @@ SetVisibilityRecursively(gameObject, creditsVisible);
 
 void LateUpdate () {
 
-if(MainScript.CurrentMode == MainScript.Mode.MainMenu)
+if(MainScript.CurrentMode == MainScript.Mode.Start)
 	{
 	if(Input.GetKeyDown(KeyCode.Escape))
 		{

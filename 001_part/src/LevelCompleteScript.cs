@@ -85,7 +85,7 @@ public class LevelCompleteScript : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
 		// if the escape key is pressed during the game, toggle the level complete screen
-		if (MainScript.CurrentMode == MainScript.Mode.Game && Input.GetKeyDown(KeyCode.Escape)) {
+		if (MainScript.CurrentMode == MainScript.Mode.Level && Input.GetKeyDown(KeyCode.Escape)) {
 			// Escape toggles the screen directly, which skips the press delay.
 			Visible = !Visible;
 		}

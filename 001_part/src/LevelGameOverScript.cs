@@ -77,7 +77,7 @@ public class LevelGameOverScript : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
 		// if the escape key is pressed during the game, toggle the game over screen
-		if (MainScript.CurrentMode == MainScript.Mode.Game && Input.GetKeyDown(KeyCode.Escape)) {
+		if (MainScript.CurrentMode == MainScript.Mode.Level && Input.GetKeyDown(KeyCode.Escape)) {
 			Visible = !Visible;
 		}
 		if (Visible) {

@@ -106,7 +106,7 @@ public class ObjectivesScript : MonoBehaviour
 	{
 		// Check for a 'menu' press to toggle the objectives visibility (only when not in level mode, otherwise pause could
 		// cause nasty flashing when toggling objectives on and off....
-		if (MainScript.CurrentMode == MainScript.GameModes.GM_MENU && Input.GetKeyDown(KeyCode.Escape)) {
+		if (MainScript.CurrentMode == MainScript.Mode.Start && Input.GetKeyDown(KeyCode.Escape)) {
 			// Goes through the property so the hierarchy visibility and touch wait are applied
 			// too.
 			ObjectivesVisible = !objectivesVisible;

@@ -488,8 +488,8 @@ public class TriggerScript : MonoBehaviour
 				allTriggersActivated = false;
 			}
 			
-			// INVALID turns off both prop checks.
-			if (triggerPropType != HealthScript.PropType.INVALID)
+			// None turns off both prop checks.
+			if (triggerPropType != HealthScript.PropType.None)
 			{
 				if (HealthScript.GetPropTypeDestroyed(triggerPropType) < triggerTotalPropsDestroyedGreaterOrEqual)
 				{

@@ -1,0 +1,103 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Runtime.CompilerServices;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// Each test starts from a fresh world: the stand-in forgotten and every static of the game's scripts
+/// set back to its first value, as on a new start of the game.
+/// </summary>
+public abstract class GameTest
+{
+	private static readonly Dictionary<FieldInfo, object> firstValues = new Dictionary<FieldInfo, object>();
+
+	protected GameTest()
+	{
+		Host.Reset();
+		if (firstValues.Count == 0)
+		{
+			foreach (Type type in typeof(MainScript).Assembly.GetTypes())
+			{
+				if (!type.IsGenericTypeDefinition)
+				{
+					RuntimeHelpers.RunClassConstructor(type.TypeHandle);
+					foreach (FieldInfo field in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+					{
+						if (!field.IsLiteral && !field.IsInitOnly)
+						{
+							firstValues[field] = Copy(field.GetValue(null));
+						}
+					}
+				}
+			}
+		}
+		foreach (KeyValuePair<FieldInfo, object> first in firstValues)
+		{
+			first.Key.SetValue(null, Copy(first.Value));
+		}
+	}
+
+	/// <summary>A copy of a first value that the game may change in place: arrays, lists and its own objects.</summary>
+	private static object Copy(object value)
+	{
+		if (value is Array array)
+		{
+			return array.Clone();
+		}
+		if (value is ArrayList list)
+		{
+			return new ArrayList(list);
+		}
+		if (value != null && value.GetType().Assembly == typeof(MainScript).Assembly && !value.GetType().IsValueType)
+		{
+			return typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(value, null);
+		}
+		return value;
+	}
+
+	protected const float FrameTime = 1f / 60f;
+
+	protected static void Frames(int count)
+	{
+		for (int i = 0; i < count; ++i)
+		{
+			Host.Frame(FrameTime);
+		}
+	}
+
+	protected static void Seconds(float seconds) { Frames((int)Math.Ceiling(seconds / FrameTime)); }
+
+	/// <summary>One frame with a finger at the point in the given phase.</summary>
+	protected static void Touch(Vector2 at, TouchPhase phase, int finger = 0)
+	{
+		Host.Touches(new UnityEngine.Touch(at, finger, phase));
+		Host.Frame(FrameTime);
+	}
+
+	/// <summary>A tap: the finger goes down on one frame and up on the next.</summary>
+	protected static void Tap(Vector2 at)
+	{
+		Touch(at, TouchPhase.Began);
+		Touch(at, TouchPhase.Ended);
+	}
+
+	protected static GameObject Make(string name, Transform parent = null)
+	{
+		GameObject go = new GameObject(name);
+		if (parent != null)
+		{
+			go.transform.parent = parent;
+		}
+		return go;
+	}
+
+	protected static T Make<T>(string name, Transform parent = null) where T : Component
+	{
+		return Make(name, parent).AddComponent<T>();
+	}
+}
