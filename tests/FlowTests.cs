@@ -3,22 +3,10 @@ using Xunit;
 
 public class FlowTests : GameTest
 {
-	private static void Start()
-	{
-		Make<MainScript>("Main");
-		Frames(1);
-	}
-
-	private static void EndLevel()
-	{
-		MainScript.EndLevel = true;
-		Frames(1);
-	}
-
 	[Fact]
 	public void J1_GameFlowRunsModesAndLoadsTheirLevelsInOrder()
 	{
-		Start();
+		StartGame();
 		Assert.Equal(MainScript.Mode.Starfire, MainScript.CurrentMode);
 		Assert.Equal(new[] { "MenuScene", "creditsScene", "levelCompleteScene", "levelGameOverScene", "StarfireScene" }, Host.LoadedLevels);
 
@@ -59,12 +47,8 @@ public class FlowTests : GameTest
 	[Fact]
 	public void J1_WithoutBriefingLevelSelectGoesStraightToTheLevelAndAQueuedLevelFollowsTheCompleteScreen()
 	{
-		Start();
-		EndLevel();
-		EndLevel();
-		EndLevel();
-		MainScript.LevelToLoad = "Level1";
-		EndLevel();
+		StartGame();
+		PlayLevel("Level1");
 		Assert.Equal(MainScript.Mode.Level, MainScript.CurrentMode);
 
 		MainScript.LevelToLoad = "Level2";
@@ -85,15 +69,11 @@ public class FlowTests : GameTest
 	[Fact]
 	public void J2_ProgressIsSavedWhenALevelEndsAndLoadedAtStart()
 	{
-		Start();
+		StartGame();
 		MainScript.LevelCompleted(MainScript.Levels.AlienInvaders, 1200);
 		MainScript.LevelCompleted(MainScript.Levels.AlienInvaders, 700);
 		MainScript.LevelCompleted(MainScript.Levels.TurretTwist, 300);
-		EndLevel();
-		EndLevel();
-		EndLevel();
-		MainScript.LevelToLoad = "Level1";
-		EndLevel();
+		PlayLevel("Level1");
 		EndLevel();
 		Assert.Equal(1, PlayerPrefs.GetInt("level5complete", 0));
 		Assert.Equal(1200, PlayerPrefs.GetInt("level5score", 0));
@@ -106,7 +86,7 @@ public class FlowTests : GameTest
 			PlayerPrefs.SetInt(pair.Key, pair.Value);
 		}
 		Assert.False(MainScript.LevelHasBeenCompleted(MainScript.Levels.AlienInvaders));
-		Start();
+		StartGame();
 		Assert.True(MainScript.LevelHasBeenCompleted(MainScript.Levels.AlienInvaders));
 		Assert.Equal(1200, MainScript.LevelBestScore(MainScript.Levels.AlienInvaders));
 		Assert.True(MainScript.LevelEnabled(MainScript.Levels.TurretTwist));
@@ -119,7 +99,7 @@ public class FlowTests : GameTest
 	[Fact]
 	public void J2_OnlyTheFirstLevelsAndPlanetAreOpenAtFirst()
 	{
-		Start();
+		StartGame();
 		Assert.True(MainScript.LevelEnabled(MainScript.Levels.Tutorial1));
 		Assert.False(MainScript.LevelEnabled(MainScript.Levels.Tutorial2));
 		Assert.True(MainScript.PlanetEnabled(MainScript.Planets.Snow));
@@ -131,7 +111,7 @@ public class FlowTests : GameTest
 	[Fact]
 	public void J3_TouchWaitForReleaseHoldsTouchesUntilEveryFingerLifts()
 	{
-		Start();
+		StartGame();
 		Vector2 at = new Vector2(100f, 100f);
 		Host.Touches(new UnityEngine.Touch(at, 3, TouchPhase.Began));
 		Assert.Equal(1, MainScript.TouchCount());

@@ -100,4 +100,40 @@ public abstract class GameTest
 	{
 		return Make(name, parent).AddComponent<T>();
 	}
+
+	/// <summary>A GUITexture button covering the given screen pixels, with the script T on it.</summary>
+	protected static T Button<T>(string name, float x, float y, float width, float height, Transform parent = null) where T : Component
+	{
+		GameObject go = Make(name, parent);
+		go.AddComponent<GUITexture>().pixelInset = new Rect(x, y, width, height);
+		return go.AddComponent<T>();
+	}
+
+	protected static Vector2 CentreOf(Component button) { return button.guiTexture.GetScreenRect().center; }
+
+	/// <summary>The first scene's object, with MainScript run for its first frame (mode Starfire).</summary>
+	protected static GameObject StartGame()
+	{
+		GameObject main = Make("Main");
+		main.AddComponent<MainScript>();
+		Frames(1);
+		return main;
+	}
+
+	/// <summary>EndLevel set, as a scene's script sets it, and one frame for MainScript to act.</summary>
+	protected static void EndLevel()
+	{
+		MainScript.EndLevel = true;
+		Frames(1);
+	}
+
+	/// <summary>From Starfire through the menus into the level queued as name.</summary>
+	protected static void PlayLevel(string name)
+	{
+		EndLevel();
+		EndLevel();
+		EndLevel();
+		MainScript.LevelToLoad = name;
+		EndLevel();
+	}
 }

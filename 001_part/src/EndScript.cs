@@ -54,6 +54,7 @@ private enum state
 	displayGameOver,
 	waitCloseGameOver,
 	endLevelFail,
+	waitFailedScreen,
 	}
 
 void Start () {
@@ -235,10 +236,12 @@ if(currentState == state.checkSuccessOrFailure)
 	}
 
 /// endLevelFail ///
-	
+
+// The failed screen's Quit and Restart buttons end the level from here on.
 if(currentState == state.endLevelFail)
 	{
-	MainScript.EndLevel = true;
+	FailedScript.FailedVisible = true;
+	currentState = state.waitFailedScreen;
 	}
 
 

@@ -146,6 +146,11 @@ public class GUICameraScrollGlobal : MonoBehaviour {
 	
 	public static void NewLevelWasLoaded()
 	{
+		totalX = 0;
+		totalY = 0;
+		speedX = 0;
+		speedY = 0;
+		stillScrolling = false;
 	}
 	
 	void OnDestroy()

@@ -505,6 +505,7 @@ public class MainScript : MonoBehaviour {
 		RadarVisibleObject.NewLevelWasLoaded();
 		ScoreScript.NewLevelWasLoaded();
 		GUICameraScrollGlobal.NewLevelWasLoaded();
+		GUICameraScrollScript.NewLevelWasLoaded();
 	}
 	
 	#region LevelData

@@ -100,22 +100,32 @@ namespace UnityEngine
 		{
 			if (layers == null)
 			{
-				Dictionary<string, int> read = new Dictionary<string, int>
+				Dictionary<string, int> read = Settings.Read("Layers.txt");
+				foreach (KeyValuePair<string, int> builtIn in new Dictionary<string, int> { { "Default", 0 }, { "TransparentFX", 1 }, { "Ignore Raycast", 2 }, { "Water", 4 }, { "UI", 5 } })
 				{
-					{ "Default", 0 }, { "TransparentFX", 1 }, { "Ignore Raycast", 2 }, { "Water", 4 }, { "UI", 5 },
-				};
-				string path = Path.Combine(AppContext.BaseDirectory, "ProjectSettings", "Layers.txt");
-				foreach (string line in File.ReadAllLines(path))
-				{
-					string[] parts = line.Trim().Split(new[] { ' ', '\t' }, 2, StringSplitOptions.RemoveEmptyEntries);
-					if (parts.Length == 2 && int.TryParse(parts[0], out int number))
-					{
-						read[parts[1].Trim()] = number;
-					}
+					read[builtIn.Key] = builtIn.Value;
 				}
 				layers = read;
 			}
 			return layers.TryGetValue(layerName, out int layer) ? layer : -1;
+		}
+	}
+
+	/// <summary>The game's plain settings files in ProjectSettings/: one line each, a number and a name.</summary>
+	internal static class Settings
+	{
+		internal static Dictionary<string, int> Read(string file)
+		{
+			Dictionary<string, int> read = new Dictionary<string, int>();
+			foreach (string line in File.ReadAllLines(Path.Combine(AppContext.BaseDirectory, "ProjectSettings", file)))
+			{
+				string[] parts = line.Trim().Split(new[] { ' ', '\t' }, 2, StringSplitOptions.RemoveEmptyEntries);
+				if (parts.Length == 2 && int.TryParse(parts[0], out int number))
+				{
+					read[parts[1].Trim()] = number;
+				}
+			}
+			return read;
 		}
 	}
 

@@ -3,6 +3,7 @@
 // clones and level loads.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 
 namespace UnityEngine
@@ -86,6 +87,21 @@ namespace UnityEngine
 			}
 		}
 
+		private static Dictionary<string, int> executionOrder;
+
+		/// <summary>
+		/// A script's place in each pass of the frame, read from ProjectSettings/ScriptExecutionOrder.txt
+		/// (one line per script: order and class name); the rest run at 0, in the order they were made.
+		/// </summary>
+		private static int ExecutionOrder(MonoBehaviour behaviour)
+		{
+			if (executionOrder == null)
+			{
+				executionOrder = Settings.Read("ScriptExecutionOrder.txt");
+			}
+			return executionOrder.TryGetValue(behaviour.GetType().Name, out int order) ? order : 0;
+		}
+
 		private static List<MonoBehaviour> LiveBehaviours()
 		{
 			List<MonoBehaviour> live = new List<MonoBehaviour>();
@@ -102,7 +118,7 @@ namespace UnityEngine
 					}
 				}
 			}
-			return live;
+			return live.OrderBy(ExecutionOrder).ToList();
 		}
 
 		private static void SendAll(string message)
