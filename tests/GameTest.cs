@@ -53,9 +53,14 @@ public abstract class GameTest
 		{
 			return new ArrayList(list);
 		}
-		if (value != null && value.GetType().Assembly == typeof(MainScript).Assembly && !value.GetType().IsValueType)
+		if (value != null && value.GetType().Assembly == typeof(MainScript).Assembly && !value.GetType().IsEnum)
 		{
-			return typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(value, null);
+			object copy = typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(value, null);
+			foreach (FieldInfo field in value.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+			{
+				field.SetValue(copy, Copy(field.GetValue(value)));
+			}
+			return copy;
 		}
 		return value;
 	}
@@ -136,4 +141,9 @@ public abstract class GameTest
 		MainScript.LevelToLoad = name;
 		EndLevel();
 	}
+
+	/// <summary>The live object of that name in the scene, as a test reads it off the world.</summary>
+	protected static GameObject Find(string name) { return World.objects.Find(go => go.name == name && !go.isPrefab); }
+
+	protected static int Count(string name) { return World.objects.FindAll(go => go.name == name && !go.isPrefab).Count; }
 }

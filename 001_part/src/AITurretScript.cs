@@ -124,7 +124,7 @@ public class AITurretScript : MonoBehaviour
 		Component halo = obj.GetComponent("Halo");
 		if (halo != null)
 		{
-			obj.active = false;
+			obj.active = visible;
 		}
 		AITurretScript turretScript = obj.GetComponent(typeof(AITurretScript)) as AITurretScript;
 		if(turretScript != null)

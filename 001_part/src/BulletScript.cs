@@ -314,7 +314,7 @@ public class BulletScript : MonoBehaviour {
 
                 AnimatedTextureExtendedUV animatedTexture = beamChargeUpEffect.GetComponent(typeof(AnimatedTextureExtendedUV)) as AnimatedTextureExtendedUV;
                 if (animatedTexture != null) {
-                    beamChargeUpTimeSeconds = animatedTexture.totalCells / animatedTexture.fps;
+                    beamChargeUpTimeSeconds = (float)animatedTexture.totalCells / animatedTexture.fps;
                 }
             }
 

@@ -223,7 +223,7 @@ public class MinerScript : MonoBehaviour
 		}
 
 		// Frees the slot in the pick-up limit if the miner dies mid pick-up.
-		if (pickUpActive) {
+		if (inPickUpList.Contains(this)) {
 			inPickUpList.Remove(this);
 			pickUpActive = false;
 		}
@@ -429,8 +429,7 @@ public class MinerScript : MonoBehaviour
 				Destroy(alienEffect.gameObject);
 			}
 			
-			// inPickUpList is cleaned up in OnDestroy, because pickUpActive is already cleared
-			// here.
+			// inPickUpList is cleaned up in OnDestroy, which checks the list itself.
 			Destroy(gameObject);
 		}
 

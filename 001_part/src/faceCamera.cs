@@ -10,8 +10,8 @@ void Awake()
 }
  void Update()
  {
-     // Forward and up both follow the camera's up axis, so this tracks the camera's rotation, not
-     // its position.
-     transform.LookAt(transform.position + m_Camera.transform.rotation * Vector3.up, m_Camera.transform.rotation * Vector3.up);
+     // Forward follows the camera's forward axis and up its up axis, so this tracks the camera's
+     // rotation, not its position.
+     transform.LookAt(transform.position + m_Camera.transform.rotation * Vector3.forward, m_Camera.transform.rotation * Vector3.up);
  }
 }

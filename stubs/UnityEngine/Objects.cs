@@ -11,7 +11,12 @@ namespace UnityEngine
 		internal string objectName = string.Empty;
 		internal bool destroyed;
 
-		public string name { get { return objectName; } internal set { objectName = value; } }
+		/// <summary>A component is named after its object.</summary>
+		public string name
+		{
+			get { return this is Component c && !ReferenceEquals(c.owner, null) ? c.owner.objectName : objectName; }
+			internal set { objectName = value; }
+		}
 
 		internal virtual bool IsGone { get { return destroyed; } }
 
