@@ -146,4 +146,46 @@ public abstract class GameTest
 	protected static GameObject Find(string name) { return World.objects.Find(go => go.name == name && !go.isPrefab); }
 
 	protected static int Count(string name) { return World.objects.FindAll(go => go.name == name && !go.isPrefab).Count; }
+
+	/// <summary>The level's camera, ten units in front of the play plane.</summary>
+	protected static GameObject MakeCamera()
+	{
+		GameObject camera = Make("Camera");
+		camera.AddComponent<Camera>();
+		camera.transform.position = new Vector3(0f, 0f, -10f);
+		return camera;
+	}
+
+	/// <summary>The ship as a level holds it: body, health, collider, no warp-in and no spawn guard.</summary>
+	protected static PlayerScript Ship()
+	{
+		GameObject ship = Make("Ship");
+		ship.AddComponent<Rigidbody>().useGravity = false;
+		ship.AddComponent<Collider>();
+		HealthScript health = ship.AddComponent<HealthScript>();
+		health.health = 10f;
+		health.onlyTakeDamageFromPlayer = false;
+		PlayerScript player = ship.AddComponent<PlayerScript>();
+		player.spawnInvulnerableTimeSeconds = 0f;
+		return player;
+	}
+
+	/// <summary>A bullet prefab: a body without gravity and a BulletScript.</summary>
+	protected static GameObject Weapon(string name, float autoFireTimeSeconds = 9999f)
+	{
+		GameObject weapon = Host.Prefab(name);
+		weapon.AddComponent<Rigidbody>().useGravity = false;
+		BulletScript bullet = weapon.AddComponent<BulletScript>();
+		bullet.speed = 10f;
+		bullet.autoFireTimeSeconds = autoFireTimeSeconds;
+		return weapon;
+	}
+
+	/// <summary>A trigger that activates the given seconds after its first frame.</summary>
+	protected static TriggerScript Trigger(string name, float seconds)
+	{
+		TriggerScript trigger = Make<TriggerScript>(name);
+		trigger.triggerTimeGreaterOrEqual = seconds;
+		return trigger;
+	}
 }

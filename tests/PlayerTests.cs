@@ -7,33 +7,7 @@ public class PlayerTests : GameTest
 
 	public PlayerTests()
 	{
-		camera = Make("Camera");
-		camera.AddComponent<Camera>();
-		camera.transform.position = new Vector3(0f, 0f, -10f);
-	}
-
-	/// <summary>The ship as a level holds it: body, health, collider, no warp-in and no spawn guard.</summary>
-	private static PlayerScript Ship()
-	{
-		GameObject ship = Make("Ship");
-		ship.AddComponent<Rigidbody>().useGravity = false;
-		ship.AddComponent<Collider>();
-		HealthScript health = ship.AddComponent<HealthScript>();
-		health.health = 10f;
-		health.onlyTakeDamageFromPlayer = false;
-		PlayerScript player = ship.AddComponent<PlayerScript>();
-		player.spawnInvulnerableTimeSeconds = 0f;
-		return player;
-	}
-
-	private static GameObject Weapon(string name, float autoFireTimeSeconds = 9999f)
-	{
-		GameObject weapon = Host.Prefab(name);
-		weapon.AddComponent<Rigidbody>().useGravity = false;
-		BulletScript bullet = weapon.AddComponent<BulletScript>();
-		bullet.speed = 10f;
-		bullet.autoFireTimeSeconds = autoFireTimeSeconds;
-		return weapon;
+		camera = MakeCamera();
 	}
 
 	/// <summary>Fire buttons 1 to 4 from the top of the right edge down.</summary>
