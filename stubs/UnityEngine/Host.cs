@@ -87,6 +87,9 @@ namespace UnityEngine
 			SendTo(b, "OnCollisionEnter", toB);
 		}
 
+		/// <summary>An animation event: the named method of the script, called as an animation calls it.</summary>
+		public static void Animate(MonoBehaviour script, string method) { World.Send(script, method); }
+
 		public static void TriggerEnter(Collider trigger, Collider other) { Trigger("OnTriggerEnter", trigger, other); }
 
 		public static void TriggerExit(Collider trigger, Collider other) { Trigger("OnTriggerExit", trigger, other); }
