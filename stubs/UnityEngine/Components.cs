@@ -12,6 +12,8 @@ namespace UnityEngine
 		internal readonly Dictionary<string, Vector2> scales = new Dictionary<string, Vector2>();
 		internal readonly HashSet<string> properties = new HashSet<string> { "_Color", "_MainTex" };
 
+		internal Material() { }
+
 		public Color color { get; set; } = Color.white;
 
 		public bool HasProperty(string propertyName) { return properties.Contains(propertyName); }
@@ -106,6 +108,8 @@ namespace UnityEngine
 	public sealed class AnimationClip : Object
 	{
 		internal float length;
+
+		internal AnimationClip() { }
 	}
 
 	public sealed class Animation : Behaviour
@@ -158,6 +162,8 @@ namespace UnityEngine
 
 	public sealed class AudioClip : Object
 	{
+		internal AudioClip() { }
+
 		public float length { get; internal set; }
 	}
 
@@ -199,7 +205,10 @@ namespace UnityEngine
 		}
 	}
 
-	public sealed class Font : Object { }
+	public sealed class Font : Object
+	{
+		internal Font() { }
+	}
 
 	public class GUIElement : Behaviour
 	{
@@ -322,6 +331,8 @@ namespace UnityEngine
 
 	public sealed class Collision
 	{
+		internal Collision() { }
+
 		public Collider collider { get; internal set; }
 		public ContactPoint[] contacts { get; internal set; }
 		public Vector3 relativeVelocity { get; internal set; }

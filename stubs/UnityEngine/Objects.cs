@@ -121,7 +121,7 @@ namespace UnityEngine
 			return null;
 		}
 
-		public T GetComponent<T>() where T : Component { return (T)GetComponent(typeof(T)); }
+		internal T GetComponent<T>() where T : Component { return (T)GetComponent(typeof(T)); }
 
 		public Component GetComponent(string type)
 		{
@@ -178,7 +178,7 @@ namespace UnityEngine
 		public Collider collider { get { return GetComponent<Collider>(); } }
 		public Rigidbody rigidbody { get { return GetComponent<Rigidbody>(); } }
 		public Animation animation { get { return GetComponent<Animation>(); } }
-		public ParticleEmitter particleEmitter { get { return GetComponent<ParticleEmitter>(); } }
+		internal ParticleEmitter particleEmitter { get { return GetComponent<ParticleEmitter>(); } }
 	}
 
 	public class Component : Object
@@ -199,7 +199,7 @@ namespace UnityEngine
 
 		public Component GetComponent(Type type) { return gameObject.GetComponent(type); }
 		public Component GetComponent(string type) { return gameObject.GetComponent(type); }
-		public T GetComponent<T>() where T : Component { return gameObject.GetComponent<T>(); }
+		internal T GetComponent<T>() where T : Component { return gameObject.GetComponent<T>(); }
 		public T[] GetComponentsInChildren<T>() where T : Component { return gameObject.GetComponentsInChildren<T>(); }
 
 		public Transform transform { get { return gameObject.transform; } }

@@ -6,11 +6,11 @@ using System.IO;
 
 namespace UnityEngine
 {
-	public enum ForceMode { Force, Acceleration, Impulse, VelocityChange }
-	public enum PlayMode { StopSameLayer, StopAll }
+	public enum ForceMode { Force }
+	public enum PlayMode { StopAll = 4 }
 	public enum RigidbodyConstraints { None = 0, FreezeAll = 126 }
 	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
-	public enum KeyCode { None = 0, Escape = 27 }
+	public enum KeyCode { Escape = 27 }
 
 	public static class SleepTimeout
 	{
