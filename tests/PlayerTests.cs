@@ -34,15 +34,20 @@ public class PlayerTests : GameTest
 	{
 		PlayerScript player = Ship();
 		PlayerThrustTurnScript area = Button<PlayerThrustTurnScript>("Thrust", 0f, 0f, 400f, 400f);
+		area.directionRing = Make("Ring");
+		area.directionRing.AddComponent<GUITexture>().pixelInset = new Rect(-25f, -25f, 50f, 50f);
 		player.thrust = 60f;
 		Frames(1);
+		Assert.False(area.directionRing.guiTexture.enabled);
 
 		Touch(new Vector2(390f, 200f), TouchPhase.Began, 1);
 		Hold(new Vector2(390f, 200f), 0.5f, 1);
 		Assert.Equal(1f, player.transform.up.x, 3);
 		Assert.True(player.rigidbody.velocity.x > 1f);
 		Assert.True(player.transform.position.x > 0.1f);
-		Assert.NotNull(area);
+		Assert.True(area.directionRing.guiTexture.enabled);
+		Assert.Equal(390f / 1280f, area.directionRing.transform.position.x, 4);
+		Assert.Equal(200f / 800f, area.directionRing.transform.position.y, 4);
 	}
 
 	[Fact]
@@ -186,6 +191,8 @@ public class PlayerTests : GameTest
 	{
 		PlayerScript player = ArmedShip(out PlayerFireScript[] buttons);
 		player.weaponBullet2 = Weapon("Bullet two");
+		player.iconBullet2 = Host.Prefab("Bullet icon two");
+		player.iconBullet2.AddComponent<GUITexture>().pixelInset = new Rect(0f, 0f, 40f, 40f);
 		PlayerScript.PowerUp(PowerUpScript.PowerUpType.bullet, 0.4f);
 		Assert.Equal(0.4f, PlayerScript.GetPowerUpFraction(PowerUpScript.PowerUpType.bullet), 4);
 		PlayerScript.PowerUp(PowerUpScript.PowerUpType.bullet, 0.7f);
@@ -193,6 +200,9 @@ public class PlayerTests : GameTest
 		Assert.Equal(0f, PlayerScript.GetPowerUpFraction(PowerUpScript.PowerUpType.bullet));
 		Tap(CentreOf(buttons[2]));
 		Assert.Equal(1, Count("Bullet two(Clone)"));
+		// The slot's button now shows the level two icon, centred on it.
+		Assert.Equal(1, Count("Bullet icon two(Clone)"));
+		Assert.Equal(CentreOf(buttons[2]).x, Find("Bullet icon two(Clone)").guiTexture.GetScreenRect().center.x, 2);
 
 		PlayerScript.PowerUp(PowerUpScript.PowerUpType.bullet, 1f);
 		PlayerScript.PowerUp(PowerUpScript.PowerUpType.bullet, 1f);

@@ -342,6 +342,8 @@ public class ScreenTests : GameTest
 		PlayerScript.IsDead = true;
 		Frames(1);
 		Assert.True(screen.guiTexture.enabled);
+		Frames(1);
+		Assert.True(PlayerScript.PausedLevelGameOver);
 		Tap(new Vector2(10f, 10f));
 		Frames(1);
 		Assert.True(LevelGameOverScript.Visible);
@@ -349,6 +351,7 @@ public class ScreenTests : GameTest
 		Tap(new Vector2(10f, 10f));
 		Assert.False(LevelGameOverScript.Visible);
 		Assert.False(screen.guiTexture.enabled);
+		Assert.False(PlayerScript.PausedLevelGameOver);
 		Frames(4);
 		Assert.Equal(MainScript.Mode.LevelSelect, MainScript.CurrentMode);
 	}

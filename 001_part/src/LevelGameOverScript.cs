@@ -18,8 +18,8 @@ public class LevelGameOverScript : MonoBehaviour {
 		set {
 			if (value != visible) {
 				visible = value;
-				// Before Start runs, only the flag changes. Unlike the level complete screen, this
-				// one does not pause the player.
+				// Before Start runs, only the flag changes. Update pauses the player while the
+				// screen shows, as the level complete screen does.
 				if (theLevelGameOverScript != null) {
 					// set the visibility of all child objects
 					SetVisibilityRecursively(theLevelGameOverScript.gameObject, visible);
@@ -94,5 +94,7 @@ public class LevelGameOverScript : MonoBehaviour {
 				}
 			}
 		}
+		// level game over will not allow the player to move while it is visible
+		PlayerScript.PausedLevelGameOver = Visible;
 	}
 }
