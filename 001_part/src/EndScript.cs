@@ -236,7 +236,7 @@ if(currentState == state.checkSuccessOrFailure)
 	}
 
 /// endLevelFail ///
-
+	
 // The failed screen's Quit and Restart buttons end the level from here on.
 if(currentState == state.endLevelFail)
 	{
