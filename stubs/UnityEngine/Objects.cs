@@ -248,7 +248,7 @@ namespace UnityEngine
 	{
 		private Vector3 localPosition;
 		private Quaternion localRotation = Quaternion.identity;
-		private Transform parentTransform;
+		internal Transform parentTransform;
 		internal readonly List<Transform> children = new List<Transform>();
 
 		public Vector3 localScale { get; set; } = Vector3.one;

@@ -368,7 +368,7 @@ namespace UnityEngine
 			if (parent != null)
 			{
 				parent.children.Add(copy.transform);
-				typeof(Transform).GetField("parentTransform", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(copy.transform, parent);
+				copy.transform.parentTransform = parent;
 			}
 			foreach (Component c in source.components)
 			{
