@@ -19,7 +19,6 @@ namespace UnityEngine
 			World.coroutines.Clear();
 			World.loadedLevels.Clear();
 			World.levelIndexes.Clear();
-			World.errors.Clear();
 			Application.queuedLevels.Clear();
 			Application.openedURL = null;
 			Application.quitAsked = false;
@@ -64,9 +63,6 @@ namespace UnityEngine
 		}
 
 		public static IReadOnlyList<string> LoadedLevels { get { return World.loadedLevels; } }
-
-		/// <summary>What the scripts threw; the engine logs each and goes on.</summary>
-		public static IReadOnlyList<System.Exception> Errors { get { return World.errors; } }
 
 		public static string OpenedURL { get { return Application.openedURL; } }
 

@@ -15,7 +15,6 @@ namespace UnityEngine
 		internal static readonly List<Coroutine> coroutines = new List<Coroutine>();
 		internal static readonly List<string> loadedLevels = new List<string>();
 		internal static readonly Dictionary<string, int> levelIndexes = new Dictionary<string, int>();
-		internal static readonly List<Exception> errors = new List<Exception>();
 		private static readonly Dictionary<KeyValuePair<Type, string>, MethodInfo> messages = new Dictionary<KeyValuePair<Type, string>, MethodInfo>();
 
 		/// <summary>The message's method, looked up by name on the class and then its bases, whatever its access.</summary>
@@ -53,7 +52,6 @@ namespace UnityEngine
 			}
 			catch (TargetInvocationException e)
 			{
-				errors.Add(e.InnerException);
 				Console.Error.WriteLine(e.InnerException);
 			}
 		}
@@ -199,7 +197,6 @@ namespace UnityEngine
 			}
 			catch (Exception e)
 			{
-				errors.Add(e);
 				Console.Error.WriteLine(e);
 				more = false;
 			}
