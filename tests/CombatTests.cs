@@ -285,6 +285,8 @@ public class CombatTests : GameTest
 	[Fact]
 	public void J26_ASpawnerStartsOnTimeSpawnsWithGapsAndRepeats()
 	{
+		StartGame();
+		PlayLevel("Level1");
 		AISpawnScript spawner = Spawner(2);
 		spawner.triggerLevelStartSeconds = 1f;
 		spawner.repeatAfterLastSpawn = true;
@@ -306,6 +308,10 @@ public class CombatTests : GameTest
 		Frames(1);
 		Assert.Equal(1, spawner.TotalShipsDeleted);
 		Assert.Equal(1, AISpawnScript.TotalShipsDeletedOnThisLevel);
+
+		PlayNextLevel("Level2");
+		Assert.Equal(0, AISpawnScript.TotalShipsSpawnedOnThisLevel);
+		Assert.Equal(0, AISpawnScript.TotalShipsDeletedOnThisLevel);
 	}
 
 	[Fact]
@@ -348,6 +354,8 @@ public class CombatTests : GameTest
 	[Fact]
 	public void J27_DamageRegenerationAndDeathWithScoreExplosionAndPowerUpDrop()
 	{
+		StartGame();
+		PlayLevel("Level1");
 		HealthScript target = Target("Target", new Vector3(1f, 1f, 0f), 4f);
 		target.onlyTakeDamageFromPlayer = true;
 		target.healthRechargePerSecond = 1f;
@@ -379,6 +387,13 @@ public class CombatTests : GameTest
 		Assert.Equal(1, Count("Drop(Clone)"));
 		Assert.Equal(1f, Find("Drop(Clone)").transform.position.x);
 		Assert.Equal(500, ScoreScript.Score);
+		Assert.Equal(0, HealthScript.GetPropTypeRemaining(HealthScript.PropType.None));
+		Assert.Equal(2, HealthScript.GetPropTypeDestroyed(HealthScript.PropType.None));
+
+		Target("Crate", Vector3.zero, 1f);
+		PlayNextLevel("Level2");
+		Assert.Equal(0, HealthScript.GetPropTypeRemaining(HealthScript.PropType.None));
+		Assert.Equal(0, HealthScript.GetPropTypeDestroyed(HealthScript.PropType.None));
 	}
 
 	[Fact]
@@ -456,6 +471,3 @@ public class CombatTests : GameTest
 		Assert.Empty(PowerUpScript.PowerUpList);
 	}
 }
-
-/// <summary>The engine's glow component, which the scripts look up by name.</summary>
-public class Halo : Behaviour { }

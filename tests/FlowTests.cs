@@ -6,7 +6,7 @@ public class FlowTests : GameTest
 	[Fact]
 	public void J1_GameFlowRunsModesAndLoadsTheirLevelsInOrder()
 	{
-		StartGame();
+		StartGame().GetComponent<MainScript>().MusicLevelSelectAndLevelBriefing = Host.Prefab("Select music");
 		Assert.Equal(MainScript.Mode.Starfire, MainScript.CurrentMode);
 		Assert.Equal(new[] { "MenuScene", "creditsScene", "levelCompleteScene", "levelGameOverScene", "StarfireScene" }, Host.LoadedLevels);
 
@@ -22,8 +22,10 @@ public class FlowTests : GameTest
 		MainScript.LevelToLoad = "Level1";
 		EndLevel();
 		Assert.Equal(MainScript.Mode.LevelBriefing, MainScript.CurrentMode);
+		Assert.Equal(1, Count("Select music(Clone)"));
 		EndLevel();
 		Assert.Equal(MainScript.Mode.Level, MainScript.CurrentMode);
+		Assert.Equal(0, Count("Select music(Clone)"));
 		Assert.Equal(string.Empty, MainScript.LevelToLoad);
 		Assert.Equal(string.Empty, MainScript.LevelBriefingToLoad);
 		Assert.Equal("Level1", MainScript.ThisLevel);
@@ -47,13 +49,12 @@ public class FlowTests : GameTest
 	[Fact]
 	public void J1_WithoutBriefingLevelSelectGoesStraightToTheLevelAndAQueuedLevelFollowsTheCompleteScreen()
 	{
-		StartGame();
+		StartGame().GetComponent<MainScript>().MusicLevelSelectAndLevelBriefing = Host.Prefab("Select music");
 		PlayLevel("Level1");
 		Assert.Equal(MainScript.Mode.Level, MainScript.CurrentMode);
+		Assert.Equal(0, Count("Select music(Clone)"));
 
-		MainScript.LevelToLoad = "Level2";
-		EndLevel();
-		Frames(2);
+		PlayNextLevel("Level2");
 		Assert.Equal(MainScript.Mode.Level, MainScript.CurrentMode);
 		Assert.Equal("Level2", MainScript.ThisLevel);
 

@@ -142,6 +142,14 @@ public abstract class GameTest
 		EndLevel();
 	}
 
+	/// <summary>From a level, through the warp-out and the complete screen, into the level queued as name.</summary>
+	protected static void PlayNextLevel(string name)
+	{
+		MainScript.LevelToLoad = name;
+		EndLevel();
+		Frames(2);
+	}
+
 	/// <summary>The live object of that name in the scene, as a test reads it off the world.</summary>
 	protected static GameObject Find(string name) { return World.objects.Find(go => go.name == name && !go.isPrefab); }
 

@@ -400,11 +400,6 @@ public class MainScript : MonoBehaviour {
 				levelSelectTotalY = GUICameraScrollGlobal.TotalY;
 				break;
 			case Mode.LevelBriefing:
-				if (musicLevelSelectAndLevelBriefingObject != null)
-				{
-					DestroyImmediate(musicLevelSelectAndLevelBriefingObject);
-					musicLevelSelectAndLevelBriefingObject = null;
-				}
 				break;
 			case Mode.Level:
 				ObjectivesScript.LevelEnded();
@@ -432,35 +427,30 @@ public class MainScript : MonoBehaviour {
 				Application.LoadLevel("levelCompleteScene");
 				Application.LoadLevel("levelGameOverScene");
 				Application.LoadLevel("StarfireScene");
-				NewLevelWasLoaded();
 				break;
 			case Mode.Attract:
 				Application.LoadLevel("AttractScene");
-				NewLevelWasLoaded();
 				break;
 			case Mode.PlanetSelect:
 				Application.LoadLevel("PlanetSelectScene");
-				NewLevelWasLoaded();
 				break;
 			case Mode.LevelSelect:
 				Application.LoadLevel("LevelSelectScene");
-				NewLevelWasLoaded();
-				// Restore the scroll only after NewLevelWasLoaded, because that call resets
-				// GUICameraScrollGlobal.
-				GUICameraScrollGlobal.TotalX = levelSelectTotalX;
-				GUICameraScrollGlobal.TotalY = levelSelectTotalY;
 				break;
 			case Mode.LevelBriefing:
 				Application.LoadLevel(levelBriefingToLoad);
-				NewLevelWasLoaded();
 				break;
 			case Mode.Level:
+				if (musicLevelSelectAndLevelBriefingObject != null)
+				{
+					DestroyImmediate(musicLevelSelectAndLevelBriefingObject);
+					musicLevelSelectAndLevelBriefingObject = null;
+				}
 				if (!string.IsNullOrEmpty(levelObjectivesToLoad))
 				{
 					Application.LoadLevel(levelObjectivesToLoad);
 				}
 				Application.LoadLevel(levelToLoad);
-				NewLevelWasLoaded();
 				// Keep what is now playing, then clear the queue so a later LevelWaitCompleteClose
 				// falls back to level select unless something new is queued.
 				thisLevelBriefing = levelBriefingToLoad;
@@ -479,10 +469,25 @@ public class MainScript : MonoBehaviour {
 				break;
 			case Mode.GameComplete:
 				Application.LoadLevel("endGameCompleteScene");
-				NewLevelWasLoaded();
 				gameComplete = false;
 				break;
 			}
+		}
+	}
+	
+	/// <summary>
+	/// The engine sends this once each load has destroyed the old scene's objects and before the new
+	/// scene's scripts start, so their OnDestroy counts fall to the old level.
+	/// </summary>
+	void OnLevelWasLoaded(int level)
+	{
+		NewLevelWasLoaded();
+		if (currentMode == Mode.LevelSelect)
+		{
+			// Restore the scroll only after NewLevelWasLoaded, because that call resets
+			// GUICameraScrollGlobal.
+			GUICameraScrollGlobal.TotalX = levelSelectTotalX;
+			GUICameraScrollGlobal.TotalY = levelSelectTotalY;
 		}
 	}
 	

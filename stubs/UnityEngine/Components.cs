@@ -300,6 +300,9 @@ namespace UnityEngine
 		}
 	}
 
+	/// <summary>The glow around an object, which the scripts look up by name.</summary>
+	public sealed class Halo : Behaviour { }
+
 	public sealed class ParticleEmitter : Component
 	{
 		internal float simulated;
