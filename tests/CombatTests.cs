@@ -59,13 +59,18 @@ public class CombatTests : GameTest
 		spread.multiNumberOfBullets = 3;
 		spread.multiAngleInDegrees = 90f;
 		spread.gainParentVelocity = false;
-		Fire(prefab, Creator(Vector3.zero, Vector3.zero));
-		Assert.Equal(3, Count("Spread(Clone)") + Count("Spread(Clone)(Clone)"));
-		float[] xs = System.Array.ConvertAll(World.objects.FindAll(g => g.name.StartsWith("Spread(")).ToArray(), g => g.rigidbody.velocity.x);
-		System.Array.Sort(xs);
-		Assert.Equal(-7.071f, xs[0], 2);
-		Assert.Equal(0f, xs[1], 2);
-		Assert.Equal(7.071f, xs[2], 2);
+		// A turret's creator has no rigidbody, and its shots fan the same way.
+		foreach (GameObject creator in new[] { Creator(Vector3.zero, Vector3.zero), Make("Turret") })
+		{
+			Fire(prefab, creator);
+			Assert.Equal(3, Count("Spread(Clone)") + Count("Spread(Clone)(Clone)"));
+			float[] xs = System.Array.ConvertAll(World.objects.FindAll(g => g.name.StartsWith("Spread(")).ToArray(), g => g.rigidbody.velocity.x);
+			System.Array.Sort(xs);
+			Assert.Equal(-7.071f, xs[0], 2);
+			Assert.Equal(0f, xs[1], 2);
+			Assert.Equal(7.071f, xs[2], 2);
+			World.objects.FindAll(g => g.name.StartsWith("Spread(")).ForEach(Object.DestroyImmediate);
+		}
 	}
 
 	[Fact]
@@ -82,6 +87,12 @@ public class CombatTests : GameTest
 		Assert.True(bullet == null);
 		Assert.Equal(1, Count("Spark(Clone)"));
 		Assert.InRange(Find("Spark(Clone)").transform.position.y, 9.5f, 10.5f);
+
+		// A bullet kept for its trail leaves the effect once.
+		prefab.AddComponent<TrailRenderer>().time = 0.5f;
+		Fire(prefab, Creator(Vector3.zero, Vector3.zero));
+		Seconds(1.3f);
+		Assert.Equal(2, Count("Spark(Clone)"));
 	}
 
 	[Fact]
@@ -380,6 +391,7 @@ public class CombatTests : GameTest
 		Frames(1);
 		Assert.True(other == null);
 		Assert.Equal(0, Count("Drop(Clone)"));
+		target.TakeDamage(5f, true, false);
 		target.TakeDamage(5f, true, false);
 		Frames(1);
 		Assert.True(target == null);

@@ -221,6 +221,16 @@ public class HudTests : GameTest
 		// The next talk has no sound: its block is typed at once.
 		Assert.Equal("Next", second.guiText.text);
 		Assert.True(second.guiText.enabled);
+
+		// Closing the briefing also ends a talk still waiting in the queue.
+		GUICustomTalkScript third = Talk("Third");
+		third.pauseGameWhileVisible = true;
+		Frames(1);
+		Assert.True(PlayerScript.Paused);
+		GUICustomTalkScript.BriefingCloseAllTalkScriptsWhenEnded = true;
+		Frames(1);
+		Assert.True(second.TalkEnded);
+		Assert.False(PlayerScript.Paused);
 	}
 
 	[Fact]

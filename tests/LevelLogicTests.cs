@@ -147,6 +147,15 @@ public class LevelLogicTests : GameTest
 		SpringJoint joint = player.GetComponent<SpringJoint>();
 		Assert.Same(cargo.rigidbody, joint.connectedBody);
 		Assert.True(cargo.rigidbody.useGravity);
+
+		// Without a player no countdown runs.
+		GameObject crate = Make("Crate");
+		crate.AddComponent<Rigidbody>();
+		Make("tractorBeamGreenPrefab", crate.transform);
+		crate.AddComponent<TetherScript>().GuiTimer = timer;
+		Object.Destroy(player.gameObject);
+		Seconds(0.5f);
+		Assert.False(timer.guiText.enabled);
 	}
 
 	[Fact]

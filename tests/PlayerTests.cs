@@ -325,7 +325,7 @@ public class PlayerTests : GameTest
 		player.warpInEffect = Host.Prefab("Warp in");
 		player.warpInScaleTimeSeconds = 1f;
 		player.spawnInvulnerableTimeSeconds = 2f;
-		player.numberOfExtraLives = 1;
+		player.numberOfExtraLives = 2;
 		player.transform.position = new Vector3(3f, 4f, 0f);
 		Frames(1);
 		Assert.Equal(1, Count("Warp in(Clone)"));
@@ -341,12 +341,18 @@ public class PlayerTests : GameTest
 		player.rigidbody.velocity = new Vector3(5f, 0f, 0f);
 		player.SetOverrideRespawnPosition(new Vector3(-7f, 1f, 0f));
 		player.GetComponent<HealthScript>().TakeDamage(20f, false, false);
-		Assert.Equal(0, player.numberOfExtraLives);
+		Assert.Equal(1, player.numberOfExtraLives);
 		Assert.Equal(-7f, player.transform.position.x);
 		Assert.Equal(0f, player.rigidbody.velocity.magnitude);
 		Assert.False(PlayerScript.IsDead);
 		Assert.Equal(10f, player.GetComponent<HealthScript>().health);
 		Assert.True(player.IsInvulnerable);
+
+		// A death while still growing respawns it to its full size again.
+		Seconds(0.5f);
+		player.Died();
+		Seconds(1.1f);
+		Assert.Equal(1f, player.transform.localScale.x, 3);
 
 		player.Died();
 		Assert.True(PlayerScript.IsDead);
@@ -357,6 +363,7 @@ public class PlayerTests : GameTest
 	public void J20_APauseFlagStopsTheShip()
 	{
 		PlayerScript player = Ship();
+		player.transform.localScale = new Vector3(2f, 2f, 2f);
 		Frames(1);
 		player.rigidbody.velocity = new Vector3(1f, 0f, 0f);
 		PlayerScript.PausedMenu = true;
@@ -369,6 +376,7 @@ public class PlayerTests : GameTest
 		Frames(2);
 		Assert.Equal(1f, Time.timeScale);
 		Assert.True(player.transform.position.x > x);
+		Assert.Equal(2f, player.transform.localScale.x);
 	}
 
 	[Fact]

@@ -125,6 +125,8 @@ public class ScreenTests : GameTest
 		Touch(new Vector2(1400f, 800f), TouchPhase.Began);
 		Touch(new Vector2(1200f, 800f), TouchPhase.Moved);
 		Assert.Equal(-100f, GUICameraScrollGlobal.TotalX, 3);
+		Touch(new Vector2(1200f, 800f), TouchPhase.Stationary);
+		Assert.Equal(-100f, GUICameraScrollGlobal.TotalX, 3);
 		Touch(new Vector2(1200f, 800f), TouchPhase.Ended);
 		Frames(30);
 		Assert.Equal(-400f, GUICameraScrollGlobal.TotalX, 3);
@@ -248,7 +250,6 @@ public class ScreenTests : GameTest
 		GameObject failed = Make("Failed");
 		failed.AddComponent<GUITexture>();
 		failed.AddComponent<FailedScript>();
-		Object.DontDestroyOnLoad(failed);
 		EndScript end = EndOfLevel("Level1");
 		end.failTimeSeconds = 1f;
 		Seconds(1.2f);
@@ -284,7 +285,6 @@ public class ScreenTests : GameTest
 		GameObject screen = Make("Level complete");
 		screen.AddComponent<GUITexture>();
 		screen.AddComponent<LevelCompleteScript>();
-		Object.DontDestroyOnLoad(screen);
 		GUIText score = Make("Score", screen.transform).AddComponent<GUIText>();
 		score.gameObject.AddComponent<LevelCompleteScoreScript>();
 		PlayLevel("Level1");
@@ -336,7 +336,6 @@ public class ScreenTests : GameTest
 		GameObject screen = Make("Game over");
 		screen.AddComponent<GUITexture>();
 		screen.AddComponent<LevelGameOverScript>();
-		Object.DontDestroyOnLoad(screen);
 		EndOfLevel("Level1");
 		Frames(1);
 		PlayerScript.IsDead = true;
@@ -360,7 +359,6 @@ public class ScreenTests : GameTest
 	{
 		GameObject failed = Make("Failed");
 		failed.AddComponent<FailedScript>();
-		Object.DontDestroyOnLoad(failed);
 		return failed;
 	}
 
@@ -416,7 +414,6 @@ public class ScreenTests : GameTest
 		GameObject menu = Make("Menu");
 		menu.AddComponent<GUITexture>();
 		menu.AddComponent<MenuScript>();
-		Object.DontDestroyOnLoad(menu);
 		return menu;
 	}
 
@@ -485,7 +482,6 @@ public class ScreenTests : GameTest
 		GameObject credits = Make("Credits");
 		credits.AddComponent<GUITexture>();
 		credits.AddComponent<CreditsScript>();
-		Object.DontDestroyOnLoad(credits);
 		GUIURL url = Button<GUIURL>("Url", 500f, 500f, 100f, 50f, credits.transform);
 		url.urlToOpen = "about:credits";
 		PlayLevel("Level1");
@@ -515,11 +511,11 @@ public class ScreenTests : GameTest
 		StartGame();
 		GameObject menu = Menu();
 		MenuObjectivesScript objectivesButton = Button<MenuObjectivesScript>("Objectives button", 100f, 100f, 100f, 50f, menu.transform);
-		PlayLevel("Level1");
 		GameObject objectives = Make("Objectives");
 		objectives.AddComponent<GUITexture>();
 		objectives.AddComponent<ObjectivesScript>();
 		ObjectivesCloseScript close = Button<ObjectivesCloseScript>("Close", 500f, 500f, 100f, 50f, objectives.transform);
+		PlayLevel("Level1");
 		Frames(1);
 		Assert.False(objectives.guiTexture.enabled);
 

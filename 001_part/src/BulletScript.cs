@@ -93,6 +93,7 @@ public class BulletScript : MonoBehaviour {
     static int playerBoundaryLayer = -1;
     static int waterLayer = -1;
     private float lifeCurrentSeconds = 0;
+    private bool lifeTimeExpired = false;
     private int lifeCurrentBounces = 0;
     private bool fromPlayer = false;
     private bool fromHuman = false;
@@ -484,13 +485,13 @@ public class BulletScript : MonoBehaviour {
                     if (gainParentRotation) {
                         child.transform.Rotate(new Vector3(0, 0, 1), angle);
                     }
-                    // This reads creator.rigidbody without a null check on creator, so a spread
-                    // shot expects a creator.
-                    if (child.rigidbody != null && creator.rigidbody != null) {
+                    // This reads creator.transform without a null check on creator, so a spread
+                    // shot expects a creator; one without a rigidbody, such as a turret, still fans.
+                    if (child.rigidbody != null) {
                         Quaternion rot = Quaternion.AngleAxis(angle, new Vector3(0, 0, 1));
                         Matrix4x4 matrix = Matrix4x4.TRS(Vector3.zero, rot, Vector3.one);
                         child.rigidbody.velocity = matrix.MultiplyVector(creator.transform.up) * speed;
-                        if (gainParentVelocity) {
+                        if (gainParentVelocity && creator.rigidbody != null) {
                             child.rigidbody.velocity += creator.rigidbody.velocity;
                         }
                     }
@@ -791,7 +792,9 @@ public class BulletScript : MonoBehaviour {
         }
             
         lifeCurrentSeconds += Time.deltaTime;
-        if (lifeCurrentSeconds >= lifeTimeSeconds) {
+        // A bullet kept for its trail or sound still updates, so it expires only once.
+        if (!lifeTimeExpired && lifeCurrentSeconds >= lifeTimeSeconds) {
+            lifeTimeExpired = true;
             if (createWhenLifeTimeExpires != null) {
                 GameObject createGUI = Instantiate(createWhenLifeTimeExpires) as GameObject;
                 if (createGUI != null) {

@@ -65,7 +65,7 @@ private static void SetVisibilityRecursively(GameObject obj, bool visible)
 		}
 	}
 
-public void OnLevelWasLoaded(int level)
+void Awake()
 	{
 	// Keeps the credits object alive across scene loads so the static reference stays valid.
 	DontDestroyOnLoad(gameObject);

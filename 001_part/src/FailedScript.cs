@@ -56,7 +56,7 @@ private static void SetVisibilityRecursively(GameObject obj, bool visible)
 		}
 	}
 
-public void OnLevelWasLoaded(int level)
+void Awake()
 	{
 	// Keeps the failure screen across scene loads so the static reference stays valid.
 	DontDestroyOnLoad(gameObject);

@@ -198,6 +198,7 @@ public class GUICameraScrollGlobal : MonoBehaviour {
 		// these factors; on a 2560x1600 screen a 20 pixel drag becomes 10 reference pixels.
 		float scaleX = Screen.width / 1280.0f;
 		float scaleY = Screen.height / 800.0f;
+		bool heldStill = false;
 		
 		if (MainScript.TouchCount() > 0)
 		{
@@ -216,7 +217,12 @@ public class GUICameraScrollGlobal : MonoBehaviour {
 					if (newWasClearOrReleased == false && newId == prevId)
 					{
 						// A touch that has not moved leaves speedX and speedY as they were, so a
-						// finger held still keeps the last drag velocity.
+						// finger held still keeps the last drag velocity for the coast after
+						// release, but scrolls nothing while it is held.
+						heldStill = newPosition.x == prevPosition.x && newPosition.y == prevPosition.y;
+						// Clearing hasTouch skips the fallback below, which would otherwise
+						// start tracking touch 0 again when the tracked finger is not touch 0.
+						hasTouch = false;
 						if (newPosition.x != prevPosition.x || newPosition.y != prevPosition.y)
 						{
 							float newSpeedX = (newPosition.x - prevPosition.x) / scaleX;
@@ -225,9 +231,6 @@ public class GUICameraScrollGlobal : MonoBehaviour {
 							speedY = newSpeedY / Time.deltaTime;
 							if (Mathf.Abs(newSpeedX) > 0 || Mathf.Abs(newSpeedY) > 0)
 								stillScrolling = true;
-							// Clearing hasTouch skips the fallback below, which would otherwise
-							// start tracking touch 0 again when the tracked finger is not touch 0.
-							hasTouch = false;
 							prevActive = true;
 							prevId = newId;
 							prevPosition = newPosition;
@@ -263,8 +266,8 @@ public class GUICameraScrollGlobal : MonoBehaviour {
 		
 		// While the finger is down speed times deltaTime gives back this frame's drag distance,
 		// and after release the same speed keeps the scroll coasting.
-		float blockDistanceX = speedX * Time.deltaTime;
-		float blockDistanceY = speedY * Time.deltaTime;
+		float blockDistanceX = heldStill ? 0 : speedX * Time.deltaTime;
+		float blockDistanceY = heldStill ? 0 : speedY * Time.deltaTime;
 		
 		if (prevActive == false)
 		{

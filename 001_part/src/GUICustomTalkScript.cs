@@ -513,6 +513,13 @@ public class GUICustomTalkScript : MonoBehaviour
 				}
 			}
 			
+			// A talk still waiting in the queue when the briefing closes ends without starting,
+			// so it gives back its counter increments.
+			if (briefingCloseAllTalkScriptsWhenEnded && talkQueue.Contains(this))
+			{
+				talkEnded = true;
+			}
+			
 			// Ending a talk removes it from the queue, so the next talk becomes the head on its
 			// own next Update.
 			if (talkEnded && !cleanupDone)

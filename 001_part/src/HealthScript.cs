@@ -197,9 +197,11 @@ public class HealthScript : MonoBehaviour {
 			}
 		}
 		// the damage is taken, subtract the damage from the health
+		float healthBefore = health;
 		health -= damage;
-		// if the health is <= 0, destroy this object
-		if (health <= 0) {
+		// if the health has just dropped to <= 0, destroy this object; a second hit in the same
+		// frame, before the destroy takes effect, finds it already there
+		if (healthBefore > 0 && health <= 0) {
 			if (destroyAllParentAndChildHealthScripts) {
 				// look for the parent through the transforms
 				Transform movingParent = transform;

@@ -61,7 +61,7 @@ public class LevelCompleteScript : MonoBehaviour {
 	/// <summary>
 	/// Kept across scene loads, so the static instance and visibility carry over into later levels.
 	/// </summary>
-	public void OnLevelWasLoaded(int level) {
+	void Awake() {
 		// don't destroy this script when we load a new level
 		DontDestroyOnLoad(gameObject);
 	}
@@ -80,6 +80,8 @@ public class LevelCompleteScript : MonoBehaviour {
 		theLevelCompleteScript = this;
 		// turn off visibility
 		SetVisibilityRecursively(gameObject, visible);
+		// a screen made visible before Start is timed from here
+		timeOpenStartSeconds = Time.realtimeSinceStartup;
 	}
 	
 	// Update is called once per frame

@@ -54,7 +54,7 @@ public class LevelGameOverScript : MonoBehaviour {
 	/// <summary>
 	/// Kept across scene loads, so one instance serves every level.
 	/// </summary>
-	public void OnLevelWasLoaded(int level) {
+	void Awake() {
 		// don't destroy this script when we load a new level
 		DontDestroyOnLoad(gameObject);
 	}
@@ -72,6 +72,8 @@ public class LevelGameOverScript : MonoBehaviour {
 		theLevelGameOverScript = this;
 		// turn off visibility
 		SetVisibilityRecursively(gameObject, visible);
+		// a screen made visible before Start is timed from here
+		timeOpenStartSeconds = Time.realtimeSinceStartup;
 	}
 	
 	// Update is called once per frame

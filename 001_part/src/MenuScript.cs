@@ -57,7 +57,7 @@ public class MenuScript : MonoBehaviour {
 	}
 	
 	// Prevent create copies of us when level is loaded
-	public void OnLevelWasLoaded(int level)
+	void Awake()
 	{
 		DontDestroyOnLoad(gameObject);
 	}

@@ -63,7 +63,7 @@ public class ObjectivesScript : MonoBehaviour
 		}
 	}
 
-	public void OnLevelWasLoaded(int level)
+	void Awake()
 	{
 		// Don't destroy this object on a level load
 		DontDestroyOnLoad(this.gameObject);

@@ -885,15 +885,15 @@ public class PlayerScript : MonoBehaviour {
 		if (rigidbody == null)
 			Debug.LogError("Player ship " + gameObject.name + " needs a Rigidbody component in order to pick up miners");
 		
+		// The editor scale is captured before shrinking, with or without a warp-in effect. Update
+		// sets the scale from it, and with the effect the ship starts at 1% size.
+		warpScaleDefault = gameObject.transform.localScale;	// save this for resetting later, then it will have the editors intended scale
 		if (warpInEffect != null) {
 			GameObject o;
 			o = Instantiate(warpInEffect) as GameObject;
 			if (o != null)
 				o.transform.position = transform.position;
 			warpInScale = warpInScaleMin;
-			// The editor scale is captured before shrinking. Growing back in Update uses it, and
-			// the ship starts at 1% size.
-			warpScaleDefault = gameObject.transform.localScale;	// save this for resetting later, then it will have the editors intended scale
 			gameObject.transform.localScale = warpScaleDefault * warpInScale;
 		}
 		if (warpInSFX != null)
@@ -1036,11 +1036,12 @@ public class PlayerScript : MonoBehaviour {
 				o = Instantiate(warpInEffect) as GameObject;
 				if (o != null)
 					o.transform.position = transform.position;
-				warpInScale = warpInScaleMin;
 				// Respawn reshrinks from the current scale. Update resets the scale to
-				// warpScaleDefault after each warp, so this is the editor scale unless the ship
-				// died mid-warp.
-				warpScaleDefault = gameObject.transform.localScale;	// save this for resetting later, then it will have the editors intended scale
+				// warpScaleDefault after each warp, so this is the editor scale; a ship that died
+				// mid-warp keeps the default it has.
+				if (!WarpInActive)
+					warpScaleDefault = gameObject.transform.localScale;	// save this for resetting later, then it will have the editors intended scale
+				warpInScale = warpInScaleMin;
 				gameObject.transform.localScale = warpScaleDefault * warpInScale;
 			}
 			if (warpInSFX != null)

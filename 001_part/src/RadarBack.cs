@@ -124,8 +124,7 @@ public class RadarBack : MonoBehaviour
 		//Loop through all radarVisibleObjects
 		foreach (RadarVisibleObject obj in RadarVisibleObject.ObjectList)
 		{
-			// Unlike turrets, an object with showOnRadar off keeps any existing dot at its last
-			// position.
+			// As with turrets, an object with showOnRadar off loses its dot.
 			if (obj.showOnRadar)
 			{
 				//Check if within view
@@ -169,6 +168,15 @@ public class RadarBack : MonoBehaviour
 						Destroy(obj.RadarDot);
 						obj.RadarDot = null;
 					}
+				}
+			}
+			else
+			{
+				//Destroy radarDot
+				if (obj.RadarDot != null)
+				{
+					Destroy(obj.RadarDot);
+					obj.RadarDot = null;
 				}
 			}
 		}

@@ -124,6 +124,11 @@ public class TetherScript : MonoBehaviour
 					okayToTether = false;
 				}
 			}
+			else
+			{
+				// Without a player there is nothing within range to tether.
+				okayToTether = false;
+			}
 			
 			if (okayToTether)
 			{
@@ -212,7 +217,7 @@ public class TetherScript : MonoBehaviour
 			if (beamEffect != null)
 			{
 				//Move back from the player and hide
-				if (beamEffect.parent != null && beamEffect.parent == PlayerScript.PlayerObject.transform)
+				if (beamEffect.parent != null && PlayerScript.PlayerObject != null && beamEffect.parent == PlayerScript.PlayerObject.transform)
 				{
 					beamEffect.parent = null;
 					beamEffect.parent = gameObject.transform;
