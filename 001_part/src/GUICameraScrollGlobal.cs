@@ -223,7 +223,7 @@ public class GUICameraScrollGlobal : MonoBehaviour {
 						// Clearing hasTouch skips the fallback below, which would otherwise
 						// start tracking touch 0 again when the tracked finger is not touch 0.
 						hasTouch = false;
-						if (newPosition.x != prevPosition.x || newPosition.y != prevPosition.y)
+						if (!heldStill)
 						{
 							float newSpeedX = (newPosition.x - prevPosition.x) / scaleX;
 							float newSpeedY = (newPosition.y - prevPosition.y) / scaleY;

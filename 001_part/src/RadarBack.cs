@@ -172,12 +172,7 @@ public class RadarBack : MonoBehaviour
 			}
 			else
 			{
-				//Destroy radarDot
-				if (obj.RadarDot != null)
-				{
-					Destroy(obj.RadarDot);
-					obj.RadarDot = null;
-				}
+				RadarVisibleObjectDestroyed(obj);
 			}
 		}
 	}
