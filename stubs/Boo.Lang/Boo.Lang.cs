@@ -1,5 +1,5 @@
 // Stand-in for Boo.Lang, the runtime library of the engine's second script language; not Boo.Lang.
-// Only what 002_part calls: string concatenation and the base classes of a compiled generator.
+// Only what the game's Boo.Lang scripts call: string concatenation and the base classes of a compiled generator.
 using System;
 using System.Collections;
 using System.Collections.Generic;
