@@ -494,43 +494,43 @@ public class AITurretScript : MonoBehaviour
 				// local up points at the target.
 				if(dist > 0.0f)
 				{
-					float eulerX = dx / dist;
-					float eulerY = dy / dist;
-					transform.rotation = Quaternion.LookRotation(new Vector3(0, 0, 1), new Vector3(eulerX, eulerY, 0));
+					float upX = dx / dist;
+					float upY = dy / dist;
+					transform.rotation = Quaternion.LookRotation(new Vector3(0, 0, 1), new Vector3(upX, upY, 0));
 				}
 				if(currentFireWaitSeconds <= 0.0f && dist <= maxFireDistance && !SpectreIsOn)
 				{
 					// Both ends move to Ignore Raycast so the linecast can't hit them, and are
 					// restored straight after it.
 					int targetLayer = targetObj.layer;
-					int mineLayer = gameObject.layer;
+					int ownLayer = gameObject.layer;
 					targetObj.layer = ignoreRaycastLayer;
 					gameObject.layer = ignoreRaycastLayer;
 					// int.MaxValue already has bit 31 clear, and & 31 keeps each shift in range. A
 					// missing layer (-1) becomes 31, which clears nothing new.
-					int complexMask = int.MaxValue;
-					complexMask &= ~(1 << (ignoreRaycastLayer & 31));
-					complexMask &= ~(1 << (bulletPlayerLayer & 31));
-					complexMask &= ~(1 << (bulletAILayer & 31));
-					complexMask &= ~(1 << (bulletAIShootableLayer & 31));
-					complexMask &= ~(1 << (bulletHumanLayer & 31));
-					complexMask &= ~(1 << (playerBoundaryLayer & 31));
+					int lineOfSightMask = int.MaxValue;
+					lineOfSightMask &= ~(1 << (ignoreRaycastLayer & 31));
+					lineOfSightMask &= ~(1 << (bulletPlayerLayer & 31));
+					lineOfSightMask &= ~(1 << (bulletAILayer & 31));
+					lineOfSightMask &= ~(1 << (bulletAIShootableLayer & 31));
+					lineOfSightMask &= ~(1 << (bulletHumanLayer & 31));
+					lineOfSightMask &= ~(1 << (playerBoundaryLayer & 31));
 					// Ships on the shooter's own ignore layers don't block the line of sight.
 					if(isHuman)
 					{
-						complexMask &= ~(1 << (bulletHumanIgnoreLayer & 31));
+						lineOfSightMask &= ~(1 << (bulletHumanIgnoreLayer & 31));
 					}
 					else
 					{
-						complexMask &= ~(1 << (bulletAIIgnoreLayer & 31));
-						complexMask &= ~(1 << (alienTechShipLayer & 31));
+						lineOfSightMask &= ~(1 << (bulletAIIgnoreLayer & 31));
+						lineOfSightMask &= ~(1 << (alienTechShipLayer & 31));
 					}
-					if(!Physics.Linecast(gameObject.transform.position, targetObj.transform.position, complexMask))
+					if(!Physics.Linecast(gameObject.transform.position, targetObj.transform.position, lineOfSightMask))
 					{
 						DoFire();
 					}
 					targetObj.layer = targetLayer;
-					gameObject.layer = mineLayer;
+					gameObject.layer = ownLayer;
 				}
 			}
 		}

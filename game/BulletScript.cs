@@ -604,8 +604,8 @@ public class BulletScript : MonoBehaviour {
                         }
                         // The velocity rotated a quarter-turn in the XY plane. The sign of the
                         // target's dot product with it picks the turn direction.
-                        Vector3 turnLeft = new Vector3(normalizedOurVelocity.y, -normalizedOurVelocity.x, normalizedOurVelocity.z);
-                        if (Vector3.Dot(normalizedDistanceToTarget, turnLeft) > 0) {
+                        Vector3 turnRight = new Vector3(normalizedOurVelocity.y, -normalizedOurVelocity.x, normalizedOurVelocity.z);
+                        if (Vector3.Dot(normalizedDistanceToTarget, turnRight) > 0) {
                             degreesToTurn = -degreesToTurn;
                         }
 
@@ -778,12 +778,12 @@ public class BulletScript : MonoBehaviour {
                     // Stretch factor relative to the authored length. Example: authored span 10
                     // and a hit at distance 5 give (5 - 0.1) / (10 - 0.1), about 0.495, so the
                     // body scale and its offset shrink to roughly half.
-                    float ratioThing = (beamYSize - beamFudgeYSize) / (beamOriginalYSize - beamFudgeYSize);
-                    beamBeamEffect.position = (startPos + endPos) * 0.5f + upNormal * beamBeamEffectOffset * ratioThing;
+                    float stretchRatio = (beamYSize - beamFudgeYSize) / (beamOriginalYSize - beamFudgeYSize);
+                    beamBeamEffect.position = (startPos + endPos) * 0.5f + upNormal * beamBeamEffectOffset * stretchRatio;
                     beamBeamEffect.rotation = Quaternion.FromToRotation(new Vector3(0, 1, 0), upNormal);
                     beamBeamEffect.localScale = new Vector3 (
                         beamBeamEffect.localScale.x,
-                        beamOriginalYScale * ratioThing,
+                        beamOriginalYScale * stretchRatio,
                         beamBeamEffect.localScale.z
                     );
                     beamBeamEffect.gameObject.active = beamIsFiring;
@@ -796,9 +796,9 @@ public class BulletScript : MonoBehaviour {
         if (!lifeTimeExpired && lifeCurrentSeconds >= lifeTimeSeconds) {
             lifeTimeExpired = true;
             if (createWhenLifeTimeExpires != null) {
-                GameObject createGUI = Instantiate(createWhenLifeTimeExpires) as GameObject;
-                if (createGUI != null) {
-                    createGUI.transform.position = transform.position;
+                GameObject createdObject = Instantiate(createWhenLifeTimeExpires) as GameObject;
+                if (createdObject != null) {
+                    createdObject.transform.position = transform.position;
                 }
             }
             

@@ -196,8 +196,8 @@ public class GUICameraScrollGlobal : MonoBehaviour {
 		lastFrame = Time.frameCount;
 		// Scroll distances are kept in a 1280x800 reference layout, so touch deltas are divided by
 		// these factors; on a 2560x1600 screen a 20 pixel drag becomes 10 reference pixels.
-		float scaleX = Screen.width / 1280.0f;
-		float scaleY = Screen.height / 800.0f;
+		float scaleX = (float)Screen.width / GUIAutoResolution.screenDefaultWidth;
+		float scaleY = (float)Screen.height / GUIAutoResolution.screenDefaultHeight;
 		bool heldStill = false;
 		
 		if (MainScript.TouchCount() > 0)
@@ -279,7 +279,7 @@ public class GUICameraScrollGlobal : MonoBehaviour {
 			// For each axis this finds the focus item closest to the centre in the direction of
 			// travel. If there is none on that side, it takes the one closest behind. The first
 			// item looked at is always accepted as the starting value.
-			foreach (GUICameraScrollScript newScrollScript in GUICameraScrollScript.FocusList)
+			foreach (GUICameraScrollScript scrollScript in GUICameraScrollScript.FocusList)
 			{
 				if (DoFocusX)
 				{
@@ -288,7 +288,7 @@ public class GUICameraScrollGlobal : MonoBehaviour {
 					//But if we'll end up somewhere in between those, we should scroll right up to it.
 					
 					float targetX = Screen.width / 2.0f;
-					float distanceX = (targetX - newScrollScript.CurrentX) / scaleX;
+					float distanceX = (targetX - scrollScript.CurrentX) / scaleX;
 					
 					if (speedX > 0)
 					{
@@ -333,7 +333,7 @@ public class GUICameraScrollGlobal : MonoBehaviour {
 				if (DoFocusY)
 				{
 					float targetY = Screen.height / 2.0f;
-					float distanceY = (targetY - newScrollScript.CurrentY) / scaleY;
+					float distanceY = (targetY - scrollScript.CurrentY) / scaleY;
 					
 					if (speedY > 0)
 					{

@@ -115,15 +115,15 @@ public class GUICameraScrollScript : MonoBehaviour {
 			startHeight = 0;
 			// The start position is in 1280x800 reference pixels; for a GUITexture it is its
 			// centre, so the scale below grows the texture around that centre.
-			startX = guiText.pixelOffset.x + guiText.transform.position.x * 1280.0f;
-			startY = guiText.pixelOffset.y + guiText.transform.position.y * 800.0f;
+			startX = guiText.pixelOffset.x + guiText.transform.position.x * GUIAutoResolution.screenDefaultWidth;
+			startY = guiText.pixelOffset.y + guiText.transform.position.y * GUIAutoResolution.screenDefaultHeight;
 		}
 		else if (guiTexture != null)
 		{
 			startWidth = guiTexture.pixelInset.width;
 			startHeight = guiTexture.pixelInset.height;
-			startX = guiTexture.pixelInset.x + guiTexture.transform.position.x * 1280.0f + startWidth * 0.5f;
-			startY = guiTexture.pixelInset.y + guiTexture.transform.position.y * 800.0f + startHeight * 0.5f;
+			startX = guiTexture.pixelInset.x + guiTexture.transform.position.x * GUIAutoResolution.screenDefaultWidth + startWidth * 0.5f;
+			startY = guiTexture.pixelInset.y + guiTexture.transform.position.y * GUIAutoResolution.screenDefaultHeight + startHeight * 0.5f;
 		}
 		else
 		{
@@ -191,10 +191,10 @@ public class GUICameraScrollScript : MonoBehaviour {
 		{
 			if (ScreenCentreWidthPixels > 0)
 			{
-				// 640 and 400 are the reference screen centre. Scale and alpha ease from their
+				// Distances are from the reference screen centre. Scale and alpha ease from their
 				// centre values at distance 0 to scale 1 and the side alpha at the width limit;
 				// with width 200 at distance 100, a centre scale of 1.5 gives 1.25.
-				float xDistance = Mathf.Abs(newX - 640.0f);
+				float xDistance = Mathf.Abs(newX - GUIAutoResolution.screenDefaultWidth / 2);
 				if (xDistance >= ScreenCentreWidthPixels)
 				{
 					scale = 1.0f;
@@ -210,7 +210,7 @@ public class GUICameraScrollScript : MonoBehaviour {
 			// one, and being far away vertically resets both values.
 			if (ScreenCentreHeightPixels > 0)
 			{
-				float yDistance = Mathf.Abs(newY - 400.0f);
+				float yDistance = Mathf.Abs(newY - GUIAutoResolution.screenDefaultHeight / 2);
 				if (yDistance >= ScreenCentreHeightPixels)
 				{
 					scale = 1.0f;
@@ -226,8 +226,8 @@ public class GUICameraScrollScript : MonoBehaviour {
 		
 		// This maps from reference pixels to the real screen around its centre, and stores the
 		// result as currentX/Y in screen pixels for the focus search.
-		newX = (newX - 640.0f) * (Screen.width / 1280.0f) + Screen.width * 0.5f;
-		newY = (newY - 400.0f) * (Screen.height / 800.0f) + Screen.height * 0.5f;
+		newX = (newX - GUIAutoResolution.screenDefaultWidth / 2) * ((float)Screen.width / GUIAutoResolution.screenDefaultWidth) + Screen.width * 0.5f;
+		newY = (newY - GUIAutoResolution.screenDefaultHeight / 2) * ((float)Screen.height / GUIAutoResolution.screenDefaultHeight) + Screen.height * 0.5f;
 		currentX = newX;
 		currentY = newY;
 		

@@ -448,22 +448,22 @@ public class GUICustomTalkScript : MonoBehaviour
 				{
 					if (ifTriggerActiveThenKillOffPrevious != null)
 					{
-						TriggerScript ifTriggerOnTriggerScript = ifTriggerActiveThenKillOffPrevious.GetComponent(typeof(TriggerScript)) as TriggerScript;
-						if (ifTriggerOnTriggerScript != null && ifTriggerOnTriggerScript.triggerActivated == true)
+						TriggerScript killOffTriggerScript = ifTriggerActiveThenKillOffPrevious.GetComponent(typeof(TriggerScript)) as TriggerScript;
+						if (killOffTriggerScript != null && killOffTriggerScript.triggerActivated == true)
 						{
 							// Marks every earlier queued talk to be ended, unless canBeKilledOff
 							// is false. Talks after this one are left alone.
-							foreach (GUICustomTalkScript thisScript in talkQueue)
+							foreach (GUICustomTalkScript queuedTalk in talkQueue)
 							{
-								if (thisScript == this)
+								if (queuedTalk == this)
 								{
 									break;
 								}
 								else
 								{
-									if (thisScript.canBeKilledOff)
+									if (queuedTalk.canBeKilledOff)
 									{
-										thisScript.killOffNow = true;
+										queuedTalk.killOffNow = true;
 									}
 								}
 							}

@@ -65,7 +65,7 @@ public class GUIHealthBar : MonoBehaviour
 			
 			if (lowHealthFlashInc)
 			{
-				lowHealthFlashBlend += Time.deltaTime/lowHealthFlashTimeSeconds;;
+				lowHealthFlashBlend += Time.deltaTime/lowHealthFlashTimeSeconds;
 				if (lowHealthFlashBlend >= 1.0f)
 				{
 					lowHealthFlashBlend = 1.0f;
@@ -74,7 +74,7 @@ public class GUIHealthBar : MonoBehaviour
 			}
 			else
 			{
-				lowHealthFlashBlend -= Time.deltaTime/lowHealthFlashTimeSeconds;;
+				lowHealthFlashBlend -= Time.deltaTime/lowHealthFlashTimeSeconds;
 				if (lowHealthFlashBlend <= 0.0f)
 				{
 					lowHealthFlashBlend = 0.0f;

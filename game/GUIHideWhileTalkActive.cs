@@ -15,26 +15,26 @@ public class GUIHideWhileTalkActive : MonoBehaviour
 		
 		// The listed components are reported as conflicting when they share a node with this
 		// script.
-		Component tempComponent = GetComponent(typeof(RadarBack));
-		if (tempComponent != null)
+		Component conflictingComponent = GetComponent(typeof(RadarBack));
+		if (conflictingComponent != null)
 		{
 			Debug.LogError("GUIHideWhileTalkActive script on " + gameObject.name + " is on the same node as RadarBack - it should be removed as they conflict.");
 		}
 		
-		tempComponent = GetComponent(typeof(PlayerExtraLifeScript));
-		if (tempComponent != null)
+		conflictingComponent = GetComponent(typeof(PlayerExtraLifeScript));
+		if (conflictingComponent != null)
 		{
 			Debug.LogError("GUIHideWhileTalkActive script on " + gameObject.name + " is on the same node as PlayerExtraLifeScript - it should be removed as they conflict.");
 		}
 		
-		tempComponent = GetComponent(typeof(PlayerBombIconScript));
-		if (tempComponent != null)
+		conflictingComponent = GetComponent(typeof(PlayerBombIconScript));
+		if (conflictingComponent != null)
 		{
 			Debug.LogError("GUIHideWhileTalkActive script on " + gameObject.name + " is on the same node as PlayerBombIconScript - it should be removed as they conflict.");
 		}
 		
-		tempComponent = GetComponent(typeof(ScoreScript));
-		if (tempComponent != null)
+		conflictingComponent = GetComponent(typeof(ScoreScript));
+		if (conflictingComponent != null)
 		{
 			Debug.LogError("GUIHideWhileTalkActive script on " + gameObject.name + " is on the same node as ScoreScript - it should be removed as they conflict.");
 		}

@@ -14,7 +14,7 @@ public class GUIMinersPercent : GUIRingPercent
 		{
 			// Share of miners created this level that are not yet destroyed. Example: 10 created
 			// and 3 destroyed gives 0.7. With none created it shows 0.
-			lfraction = 1f - (float)MinerScript.TotalDestroyedOnThisLevel / (float)MinerScript.TotalCreatedOnThisLevel;
+			lfraction = 1f - (float)MinerScript.TotalDestroyedOnThisLevel / MinerScript.TotalCreatedOnThisLevel;
 		}
 		fraction = lfraction;
 		

@@ -18,9 +18,9 @@ public class GUIURL : MonoBehaviour
 			{
 				Vector2 pos;
 				int id;
-				bool inProgress;
+				bool isNew;
 				bool wasReleased;
-				MainScript.TouchGet(cntTouch, out pos, out id, out inProgress, out wasReleased);
+				MainScript.TouchGet(cntTouch, out pos, out id, out isNew, out wasReleased);
 				if (screenRect.Contains(pos))
 				{
 					Application.OpenURL(urlToOpen);

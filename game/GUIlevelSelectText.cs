@@ -2,10 +2,10 @@ using UnityEngine;
 
 public class GUIlevelSelectText : MonoBehaviour
 {
-	private Vector2 temp;
+	private Vector2 scrollPosition;
 	void Start ()
 	{
-		temp = guiText.transform.position;
+		scrollPosition = guiText.transform.position;
 		// The story text is set in code, so any text entered on the GUIText itself is replaced at
 		// start.
 		guiText.text = "Welcome Gravity Hero !  " +
@@ -24,7 +24,7 @@ public class GUIlevelSelectText : MonoBehaviour
 	{
 		// The step is per frame and not scaled by deltaTime, so the scroll speed depends on frame
 		// rate.
-		temp.x -= 0.0009f * 1;
-		guiText.transform.position = new Vector2(temp.x, temp.y);
+		scrollPosition.x -= 0.0009f;
+		guiText.transform.position = scrollPosition;
 	}
 }

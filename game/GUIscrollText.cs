@@ -2,10 +2,10 @@ using UnityEngine;
 
 public class GUIscrollText : MonoBehaviour
 {
-	private Vector2 temp;
+	private Vector2 scrollPosition;
 	void Start ()
 	{
-		temp = guiText.transform.position;
+		scrollPosition = guiText.transform.position;
 		// The story text is set in code and replaces the GUIText's own text at start.
 		guiText.text = "Following the rapid expansion into the universe, Earths natural resources have dwindled to a minimum. " +
 				"In 3041 Earths Government passed an order to search out planets and asteroids ripe for harvesting and capable of supplying Earths needs. " +
@@ -19,7 +19,7 @@ public class GUIscrollText : MonoBehaviour
 	{
 		// Scrolls left by 0.1 viewport widths per second whatever the frame rate, and never
 		// resets.
-		temp.x -= 0.1f * Time.deltaTime;
-		guiText.transform.position = new Vector2(temp.x, temp.y);
+		scrollPosition.x -= 0.1f * Time.deltaTime;
+		guiText.transform.position = scrollPosition;
 	}
 }

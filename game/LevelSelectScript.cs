@@ -48,8 +48,8 @@ public class LevelSelectScript : MonoBehaviour {
 				for (int i = 0; i < MainScript.TouchCount(); ++i) {
 					Vector2 position;
 					int fingerId;
-					bool moved, released;
-					MainScript.TouchGet(i, out position, out fingerId, out moved, out released);
+					bool isNew, released;
+					MainScript.TouchGet(i, out position, out fingerId, out isNew, out released);
 					// Only a release inside the rect counts, so dragging across the button does
 					// not trigger it.
 					if (released && rect.Contains(position)) {

@@ -464,7 +464,7 @@ public class MinerScript : MonoBehaviour
 
 						beamEffect.position = new Vector3(pickUpTarget.transform.position.x, pickUpTarget.transform.position.y, beamEffect.position.z);
 						beamEffect.rotation = Quaternion.FromToRotation(new Vector3(0.0f, -1.0f, 0.0f), new Vector3(-forceDir2D.x, -forceDir2D.y, 0.0f));
-						beamEffect.localScale = new Vector3(beamOriginalXScale * playerScaleFudgeX, beamOriginalYScale * playerScaleFudgeY * beamFudgeScale * distance / (float)pickUpStartDistance, beamOriginalZScale * playerScaleFudgeZ);
+						beamEffect.localScale = new Vector3(beamOriginalXScale * playerScaleFudgeX, beamOriginalYScale * playerScaleFudgeY * beamFudgeScale * distance / pickUpStartDistance, beamOriginalZScale * playerScaleFudgeZ);
 					}
 				} else {
 					if (alienEffect != null) {
@@ -480,7 +480,7 @@ public class MinerScript : MonoBehaviour
 
 						alienEffect.position = new Vector3(pickUpTarget.transform.position.x, pickUpTarget.transform.position.y, alienEffect.position.z);
 						alienEffect.rotation = Quaternion.FromToRotation(new Vector3(0.0f, -1.0f, 0.0f), new Vector3(-forceDir2D.x, -forceDir2D.y, 0.0f));
-						alienEffect.localScale = new Vector3(alienOriginalXScale * playerScaleFudgeX, alienOriginalYScale * playerScaleFudgeY * alienFudgeScale * distance / (float)pickUpStartDistance, alienOriginalZScale * playerScaleFudgeZ);
+						alienEffect.localScale = new Vector3(alienOriginalXScale * playerScaleFudgeX, alienOriginalYScale * playerScaleFudgeY * alienFudgeScale * distance / pickUpStartDistance, alienOriginalZScale * playerScaleFudgeZ);
 						alienEffect.position += alienEffect.up * alienFudgeOffset;
 					}
 				}
@@ -500,14 +500,14 @@ public class MinerScript : MonoBehaviour
 						// The blend weight falls from 1 at half the start distance to 0 at
 						// contact, so velocity moves from the miner's own to the target's velocity
 						// plus the pull direction.
-						float vel = (float)distance / (pickUpStartDistance * 0.5f);
-						if (vel > 1.0f) {
-							vel = 1.0f;
+						float blend = distance / (pickUpStartDistance * 0.5f);
+						if (blend > 1.0f) {
+							blend = 1.0f;
 						}
-						if (vel < 0.0f) {
-							vel = 0.0f;
+						if (blend < 0.0f) {
+							blend = 0.0f;
 						}
-						rigidbody.velocity = Vector3.Lerp(pickUpTarget.rigidbody.velocity + new Vector3(forceDir2D.x, forceDir2D.y, 0.0f), rigidbody.velocity, vel);
+						rigidbody.velocity = Vector3.Lerp(pickUpTarget.rigidbody.velocity + new Vector3(forceDir2D.x, forceDir2D.y, 0.0f), rigidbody.velocity, blend);
 					} else {
 						// Non player
 						Vector3 actualForceDir = new Vector3(forceDir2D.x, forceDir2D.y, 0.0f);
@@ -515,14 +515,14 @@ public class MinerScript : MonoBehaviour
 						
 						// This weight is at most 0.5 and is zero beyond a quarter of the start
 						// distance, so AI pick-ups follow the target more tightly.
-						float vel = (float)(0.5f - distance / (pickUpStartDistance * 0.5f));
-						if (vel > 1.0f) {
-							vel = 1.0f;
+						float blend = 0.5f - distance / (pickUpStartDistance * 0.5f);
+						if (blend > 1.0f) {
+							blend = 1.0f;
 						}
-						if (vel < 0.0f) {
-							vel = 0.0f;
+						if (blend < 0.0f) {
+							blend = 0.0f;
 						}
-						rigidbody.velocity = Vector3.Lerp(pickUpTarget.rigidbody.velocity + new Vector3(forceDir2D.x, forceDir2D.y, 0.0f), rigidbody.velocity, vel);
+						rigidbody.velocity = Vector3.Lerp(pickUpTarget.rigidbody.velocity + new Vector3(forceDir2D.x, forceDir2D.y, 0.0f), rigidbody.velocity, blend);
 					}
 				}
 			} else {
