@@ -610,7 +610,7 @@ public class MainScript : MonoBehaviour {
 	private static void GameLoad()
 	{
 		int loadVersion = PlayerPrefs.GetInt("version", 0);
-		if (loadVersion != 0)
+		if (loadVersion != currentVersion)
 		{
 			// When you release a game with a new version, you should convert old
 			// to new here.

@@ -320,8 +320,7 @@ public class MinerScript : MonoBehaviour
 							if (distance > runMinimumDistance) {
 								// Go for run....
 								running = true;
-								// The pick-up gap constant doubles as the crossfade time here.
-								gameObject.animation.CrossFade(runAnimation, maxTimeBetweenPickUpSeconds, PlayMode.StopAll);
+								gameObject.animation.CrossFade(runAnimation, 0.2f, PlayMode.StopAll);
 							} else {
 								// Nothing to do, continue with wait....
 							}
@@ -335,7 +334,7 @@ public class MinerScript : MonoBehaviour
 							running = false;
 							rigidbody.velocity = Vector3.zero;
 							waveTime = waveTimeMinimumSeconds + Random.value * (waveTimeMaximumSeconds - waveTimeMinimumSeconds);
-							gameObject.animation.CrossFade(waveAnimation, maxTimeBetweenPickUpSeconds, PlayMode.StopAll);
+							gameObject.animation.CrossFade(waveAnimation, 0.2f, PlayMode.StopAll);
 						} else if (rigidbody != null) {
 							// Unit X direction, ±1. The miner faces the opposite way because the
 							// model faces -Z.
@@ -396,7 +395,7 @@ public class MinerScript : MonoBehaviour
 
 							// Here is the start sound effect (if we have one)
 							if (!string.IsNullOrEmpty(pickUpAnimation)) {
-								gameObject.animation.CrossFade(pickUpAnimation, maxTimeBetweenPickUpSeconds, PlayMode.StopAll);
+								gameObject.animation.CrossFade(pickUpAnimation, 0.2f, PlayMode.StopAll);
 							}
 							if (pickUpStartSFX != null) {
 								AudioSource.PlayClipAtPoint(pickUpStartSFX, gameObject.transform.position, pickUpStartSFXVolume);
@@ -639,7 +638,7 @@ public class MinerScript : MonoBehaviour
 
 							// Pick up animation
 							if (!string.IsNullOrEmpty(pickUpAnimation)) {
-								gameObject.animation.CrossFade(pickUpAnimation, maxTimeBetweenPickUpSeconds, PlayMode.StopAll);
+								gameObject.animation.CrossFade(pickUpAnimation, 0.2f, PlayMode.StopAll);
 							}
 
 							// Here is the start sound effect (if we have one)

@@ -27,12 +27,12 @@ public class ObjectivesCloseScript : MonoBehaviour
 
 		// Update button
 		if (ObjectivesScript.ObjectivesVisible) {
-			Rect screnRect = new Rect();
+			Rect screenRect = new Rect();
 
 			if (guiText != null) {
-				screnRect = guiText.GetScreenRect();
+				screenRect = guiText.GetScreenRect();
 			} else if (guiTexture != null) {
-				screnRect = guiTexture.GetScreenRect();
+				screenRect = guiTexture.GetScreenRect();
 			}
 
 			if (MainScript.TouchCount() > 0) {
@@ -44,7 +44,7 @@ public class ObjectivesCloseScript : MonoBehaviour
 					MainScript.TouchGet(i, out position, out fingerId, out startTouch, out endTouch);
 					// Only the first touch inside the button counts; the break stops later touches
 					// from acting again.
-					if (screnRect.Contains(position)) {
+					if (screenRect.Contains(position)) {
 						if (guiTexture != null) {
 							guiTexture.color = selectColor;
 						}

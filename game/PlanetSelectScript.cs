@@ -19,13 +19,13 @@ public class PlanetSelectScript : MonoBehaviour
 	// Update is called once per frame
 	void Update()
 	{
-		bool highlighted = false;
+		bool pressed = false;
 
-		Rect screnRect = new Rect();
+		Rect screenRect = new Rect();
 		if (guiText != null) {
-			screnRect = guiText.GetScreenRect();
+			screenRect = guiText.GetScreenRect();
 		} else if (guiTexture != null) {
-			screnRect = guiTexture.GetScreenRect();
+			screenRect = guiTexture.GetScreenRect();
 		}
 
 		if (!MainScript.PlanetEnabled(planet)) {
@@ -45,8 +45,8 @@ public class PlanetSelectScript : MonoBehaviour
 					bool endTouch;
 					MainScript.TouchGet(i, out position, out fingerId, out startTouch, out endTouch);
 					// Only a release inside the rect counts, not a press.
-					if (endTouch && screnRect.Contains(position)) {
-						highlighted = true;
+					if (endTouch && screenRect.Contains(position)) {
+						pressed = true;
 						break;
 					}
 				}
@@ -55,7 +55,7 @@ public class PlanetSelectScript : MonoBehaviour
 			}
 
 			// Start the game pressed
-			if (highlighted) {
+			if (pressed) {
 				MainScript.EndLevel = true;
 			}
 		}

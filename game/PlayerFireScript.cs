@@ -59,10 +59,10 @@ public class PlayerFireScript : MonoBehaviour {
 			weaponNumber = 1;
 
 			// Loop through all weapons and compare their y value with our y value (the topmost icon is number one)
-			foreach ( PlayerFireScript powerIcon in buttonList ) {
-				if ( powerIcon != this &&		// Don't count yourself
-					powerIcon.guiTexture != null ) {
-					Rect otherIcon = powerIcon.guiTexture.GetScreenRect();
+			foreach ( PlayerFireScript weaponIcon in buttonList ) {
+				if ( weaponIcon != this &&		// Don't count yourself
+					weaponIcon.guiTexture != null ) {
+					Rect otherIcon = weaponIcon.guiTexture.GetScreenRect();
 
 					// Screen rect y grows upward, so an icon gains one for each icon above it; the
 					// topmost gets 1.

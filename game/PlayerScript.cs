@@ -1150,16 +1150,11 @@ public class PlayerScript : MonoBehaviour {
 		// This is the plane at the ship's depth, facing along z. The rays through the middle of
 		// each viewport edge hit it at the world position that edge of the screen shows.
 		Plane plane = new Plane(new Vector3(0f, 0f, 1f), transform.position);
-		Ray ray;
 		float rayDist;
-		ray = Camera.mainCamera.ViewportPointToRay(new Vector3(0.5f, 1f, 0f));	// top center
-		Ray rayTopCenter = ray;
-		ray = Camera.mainCamera.ViewportPointToRay(new Vector3(0.5f, 0.0f, 0f));	// bottom center
-		Ray rayBottomCenter = ray;
-		ray = Camera.mainCamera.ViewportPointToRay(new Vector3(0.0f, 0.5f, 0f));	// left center
-		Ray rayLeftCenter = ray;
-		ray = Camera.mainCamera.ViewportPointToRay(new Vector3(1.0f, 0.5f, 0f));	// right center
-		Ray rayRightCenter = ray;
+		Ray rayTopCenter = Camera.mainCamera.ViewportPointToRay(new Vector3(0.5f, 1f, 0f));	// top center
+		Ray rayBottomCenter = Camera.mainCamera.ViewportPointToRay(new Vector3(0.5f, 0.0f, 0f));	// bottom center
+		Ray rayLeftCenter = Camera.mainCamera.ViewportPointToRay(new Vector3(0.0f, 0.5f, 0f));	// left center
+		Ray rayRightCenter = Camera.mainCamera.ViewportPointToRay(new Vector3(1.0f, 0.5f, 0f));	// right center
 		
 		// check if each boundary needs to be checked against
 		float shiftX = 0f;
@@ -1246,12 +1241,12 @@ public class PlayerScript : MonoBehaviour {
 		// single frame. Moving to or from no boundary is not blended.
 		if (boundaryX != PlayerBoundaryScript.CameraBoundary.None && cameraXBoundary != PlayerBoundaryScript.CameraBoundary.None && boundaryX != cameraXBoundary)
 			cameraXBlend = true;
-		else if (cameraXBlend && Mathf.Abs (cameraXOffset - shiftX) < warpInScaleMin)
+		else if (cameraXBlend && Mathf.Abs (cameraXOffset - shiftX) < 0.01f)
 			cameraXBlend = false;
 		
 		if (boundaryY != PlayerBoundaryScript.CameraBoundary.None && cameraYBoundary != PlayerBoundaryScript.CameraBoundary.None && boundaryY != cameraYBoundary)
 			cameraYBlend = true;
-		else if (cameraYBlend && Mathf.Abs (cameraYOffset - shiftY) < warpInScaleMin)
+		else if (cameraYBlend && Mathf.Abs (cameraYOffset - shiftY) < 0.01f)
 			cameraYBlend = false;
 
 		cameraXBoundary = boundaryX;

@@ -64,8 +64,8 @@ public class RadarBack : MonoBehaviour
 				Vector3 relPos = objectPos - playerPos;
 				
 				float x = relPos.x / worldRangeX;
-				// y is negated so world-up maps to the top; line 495 flips it back from topRight,
-				// which balances the negation.
+				// y is negated so world-up maps to the top; the mapping below flips it back from
+				// topRight, which balances the negation.
 				float y = -relPos.y / worldRangeY;
 			
 				// Objects beyond the range, or any frame with overlays showing, lose their dot

@@ -30,11 +30,11 @@ public class ScoreFlyScript : MonoBehaviour
 	{
 		score = value;
 		startPosWorld = posWorld;
-		Rect rect = (scoreText as Component).guiText.GetScreenRect();
+		Rect rect = scoreText.guiText.GetScreenRect();
 		// Target is the top-right corner of the score text, in viewport coordinates.
 		endPosScreen = new Vector3(rect.xMax / Screen.width, rect.yMax / Screen.height, 0);
 		
-		UpdateStuff();
+		UpdateStartPosition();
 		//Update font
 		if (guiText != null)
 		{
@@ -48,11 +48,11 @@ public class ScoreFlyScript : MonoBehaviour
 		}
 	}
 	
-	private void UpdateStuff()
+	private void UpdateStartPosition()
 	{
 		//Convert world-space position to GUI position
-		Vector3 temp = Camera.mainCamera.WorldToScreenPoint(startPosWorld);
-		startPosScreen = new Vector3(temp.x / Screen.width, temp.y / Screen.height, 0);
+		Vector3 screenPos = Camera.mainCamera.WorldToScreenPoint(startPosWorld);
+		startPosScreen = new Vector3(screenPos.x / Screen.width, screenPos.y / Screen.height, 0);
 		//Set object position
 		transform.position = startPosScreen;
 	}
@@ -65,7 +65,7 @@ public class ScoreFlyScript : MonoBehaviour
 		{
 			waiting += Time.deltaTime;
 			// While waiting, the popup follows the world point as the camera scrolls.
-			UpdateStuff();
+			UpdateStartPosition();
 		}
 		else
 		{

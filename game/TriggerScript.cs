@@ -105,18 +105,18 @@ public class TriggerScript : MonoBehaviour
 			bool allTriggersActivated = true;
 			
 			// this stays false until we find an "and" trigger assigned to this one
-			bool anyOrTriggersSet = false;
+			bool anyAndTriggersSet = false;
 			
 			// "and" triggers
 			if (triggerInputAnd1 != null && allTriggersActivated)
 			{
 				// An input whose object has no TriggerScript is ignored, as if unassigned. After
 				// one AND input fails, the allTriggersActivated guard skips the rest.
-				TriggerScript tsandOther = triggerInputAnd1.GetComponent(typeof(TriggerScript)) as TriggerScript;
-				if (tsandOther != null)
+				TriggerScript andTrigger = triggerInputAnd1.GetComponent(typeof(TriggerScript)) as TriggerScript;
+				if (andTrigger != null)
 				{
-					anyOrTriggersSet = true;
-					if (!tsandOther.triggerActivated)
+					anyAndTriggersSet = true;
+					if (!andTrigger.triggerActivated)
 					{
 						allTriggersActivated = false;
 					}
@@ -124,11 +124,11 @@ public class TriggerScript : MonoBehaviour
 			}
 			if (triggerInputAnd2 != null && allTriggersActivated)
 			{
-				TriggerScript tsandOther = triggerInputAnd2.GetComponent(typeof(TriggerScript)) as TriggerScript;
-				if (tsandOther != null)
+				TriggerScript andTrigger = triggerInputAnd2.GetComponent(typeof(TriggerScript)) as TriggerScript;
+				if (andTrigger != null)
 				{
-					anyOrTriggersSet = true;
-					if (!tsandOther.triggerActivated)
+					anyAndTriggersSet = true;
+					if (!andTrigger.triggerActivated)
 					{
 						allTriggersActivated = false;
 					}
@@ -136,11 +136,11 @@ public class TriggerScript : MonoBehaviour
 			}
 			if (triggerInputAnd3 != null && allTriggersActivated)
 			{
-				TriggerScript tsandOther = triggerInputAnd3.GetComponent(typeof(TriggerScript)) as TriggerScript;
-				if (tsandOther != null)
+				TriggerScript andTrigger = triggerInputAnd3.GetComponent(typeof(TriggerScript)) as TriggerScript;
+				if (andTrigger != null)
 				{
-					anyOrTriggersSet = true;
-					if (!tsandOther.triggerActivated)
+					anyAndTriggersSet = true;
+					if (!andTrigger.triggerActivated)
 					{
 						allTriggersActivated = false;
 					}
@@ -148,11 +148,11 @@ public class TriggerScript : MonoBehaviour
 			}
 			if (triggerInputAnd4 != null && allTriggersActivated)
 			{
-				TriggerScript tsandOther = triggerInputAnd4.GetComponent(typeof(TriggerScript)) as TriggerScript;
-				if (tsandOther != null)
+				TriggerScript andTrigger = triggerInputAnd4.GetComponent(typeof(TriggerScript)) as TriggerScript;
+				if (andTrigger != null)
 				{
-					anyOrTriggersSet = true;
-					if (!tsandOther.triggerActivated)
+					anyAndTriggersSet = true;
+					if (!andTrigger.triggerActivated)
 					{
 						allTriggersActivated = false;
 					}
@@ -162,16 +162,16 @@ public class TriggerScript : MonoBehaviour
 			
 			// "or" triggers
 			// with no "and" triggers set, every "or" trigger must be checked
-			if (!anyOrTriggersSet)
+			if (!anyAndTriggersSet)
 			{
 				// This pass clears the result whenever an OR input is inactive, so with OR inputs
 				// only the next pass alone decides the outcome.
 				if (triggerInputOr1 != null)
 				{
-					TriggerScript tsorOther = triggerInputOr1.GetComponent(typeof(TriggerScript)) as TriggerScript;
-					if (tsorOther != null)
+					TriggerScript orTrigger = triggerInputOr1.GetComponent(typeof(TriggerScript)) as TriggerScript;
+					if (orTrigger != null)
 					{
-						if (!tsorOther.triggerActivated)
+						if (!orTrigger.triggerActivated)
 						{
 							allTriggersActivated = false;
 						}
@@ -179,10 +179,10 @@ public class TriggerScript : MonoBehaviour
 				}
 				if (triggerInputOr2 != null)
 				{
-					TriggerScript tsorOther = triggerInputOr2.GetComponent(typeof(TriggerScript)) as TriggerScript;
-					if (tsorOther != null)
+					TriggerScript orTrigger = triggerInputOr2.GetComponent(typeof(TriggerScript)) as TriggerScript;
+					if (orTrigger != null)
 					{
-						if (!tsorOther.triggerActivated)
+						if (!orTrigger.triggerActivated)
 						{
 							allTriggersActivated = false;
 						}
@@ -190,10 +190,10 @@ public class TriggerScript : MonoBehaviour
 				}
 				if (triggerInputOr3 != null)
 				{
-					TriggerScript tsorOther = triggerInputOr3.GetComponent(typeof(TriggerScript)) as TriggerScript;
-					if (tsorOther != null)
+					TriggerScript orTrigger = triggerInputOr3.GetComponent(typeof(TriggerScript)) as TriggerScript;
+					if (orTrigger != null)
 					{
-						if (!tsorOther.triggerActivated)
+						if (!orTrigger.triggerActivated)
 						{
 							allTriggersActivated = false;
 						}
@@ -201,10 +201,10 @@ public class TriggerScript : MonoBehaviour
 				}
 				if (triggerInputOr4 != null)
 				{
-					TriggerScript tsorOther = triggerInputOr4.GetComponent(typeof(TriggerScript)) as TriggerScript;
-					if (tsorOther != null)
+					TriggerScript orTrigger = triggerInputOr4.GetComponent(typeof(TriggerScript)) as TriggerScript;
+					if (orTrigger != null)
 					{
-						if (!tsorOther.triggerActivated)
+						if (!orTrigger.triggerActivated)
 						{
 							allTriggersActivated = false;
 						}
@@ -214,16 +214,16 @@ public class TriggerScript : MonoBehaviour
 			
 			
 			// any activated "or" trigger can still make this one true
-			if (!anyOrTriggersSet || !allTriggersActivated)
+			if (!anyAndTriggersSet || !allTriggersActivated)
 			{
 				// Net result: either all AND inputs are active or any OR input is active. With
 				// only OR inputs, it is true exactly when one of them is active.
 				if (triggerInputOr1 != null)
 				{
-					TriggerScript tsorOther = triggerInputOr1.GetComponent(typeof(TriggerScript)) as TriggerScript;
-					if (tsorOther != null)
+					TriggerScript orTrigger = triggerInputOr1.GetComponent(typeof(TriggerScript)) as TriggerScript;
+					if (orTrigger != null)
 					{
-						if (tsorOther.triggerActivated)
+						if (orTrigger.triggerActivated)
 						{
 							allTriggersActivated = true;
 						}
@@ -231,10 +231,10 @@ public class TriggerScript : MonoBehaviour
 				}
 				if (triggerInputOr2 != null)
 				{
-					TriggerScript tsorOther = triggerInputOr2.GetComponent(typeof(TriggerScript)) as TriggerScript;
-					if (tsorOther != null)
+					TriggerScript orTrigger = triggerInputOr2.GetComponent(typeof(TriggerScript)) as TriggerScript;
+					if (orTrigger != null)
 					{
-						if (tsorOther.triggerActivated)
+						if (orTrigger.triggerActivated)
 						{
 							allTriggersActivated = true;
 						}
@@ -242,10 +242,10 @@ public class TriggerScript : MonoBehaviour
 				}
 				if (triggerInputOr3 != null)
 				{
-					TriggerScript tsorOther = triggerInputOr3.GetComponent(typeof(TriggerScript)) as TriggerScript;
-					if (tsorOther != null)
+					TriggerScript orTrigger = triggerInputOr3.GetComponent(typeof(TriggerScript)) as TriggerScript;
+					if (orTrigger != null)
 					{
-						if (tsorOther.triggerActivated)
+						if (orTrigger.triggerActivated)
 						{
 							allTriggersActivated = true;
 						}
@@ -253,10 +253,10 @@ public class TriggerScript : MonoBehaviour
 				}
 				if (triggerInputOr4 != null)
 				{
-					TriggerScript tsorOther = triggerInputOr4.GetComponent(typeof(TriggerScript)) as TriggerScript;
-					if (tsorOther != null)
+					TriggerScript orTrigger = triggerInputOr4.GetComponent(typeof(TriggerScript)) as TriggerScript;
+					if (orTrigger != null)
 					{
-						if (tsorOther.triggerActivated)
+						if (orTrigger.triggerActivated)
 						{
 							allTriggersActivated = true;
 						}
@@ -301,10 +301,10 @@ public class TriggerScript : MonoBehaviour
 			// volume and tether checks behave the same way.
 			if (triggerNumberOfShipsSpawnedGreaterOrEqual > 0)
 			{
-				AISpawnScript aisThis = GetComponent(typeof(AISpawnScript)) as AISpawnScript;
-				if (aisThis != null)
+				AISpawnScript spawnScript = GetComponent(typeof(AISpawnScript)) as AISpawnScript;
+				if (spawnScript != null)
 				{
-					if (aisThis.TotalShipsSpawned < triggerNumberOfShipsSpawnedGreaterOrEqual)
+					if (spawnScript.TotalShipsSpawned < triggerNumberOfShipsSpawnedGreaterOrEqual)
 					{
 						allTriggersActivated = false;
 					}
@@ -316,10 +316,10 @@ public class TriggerScript : MonoBehaviour
 			}
 			if (triggerNumberOfShipsDeletedGreaterOrEqual > 0)
 			{
-				AISpawnScript aisThis = GetComponent(typeof(AISpawnScript)) as AISpawnScript;
-				if (aisThis != null)
+				AISpawnScript spawnScript = GetComponent(typeof(AISpawnScript)) as AISpawnScript;
+				if (spawnScript != null)
 				{
-					if (aisThis.TotalShipsDeleted < triggerNumberOfShipsDeletedGreaterOrEqual)
+					if (spawnScript.TotalShipsDeleted < triggerNumberOfShipsDeletedGreaterOrEqual)
 					{
 						allTriggersActivated = false;
 					}
@@ -331,10 +331,10 @@ public class TriggerScript : MonoBehaviour
 			}
 			if (triggerNumberOfShipsDestroyedByPlayerGreaterOrEqual > 0)
 			{
-				AISpawnScript aisThis = GetComponent(typeof(AISpawnScript)) as AISpawnScript;
-				if (aisThis != null)
+				AISpawnScript spawnScript = GetComponent(typeof(AISpawnScript)) as AISpawnScript;
+				if (spawnScript != null)
 				{
-					if (aisThis.TotalShipsDestroyedByPlayer < triggerNumberOfShipsDestroyedByPlayerGreaterOrEqual)
+					if (spawnScript.TotalShipsDestroyedByPlayer < triggerNumberOfShipsDestroyedByPlayerGreaterOrEqual)
 					{
 						allTriggersActivated = false;
 					}
@@ -379,14 +379,14 @@ public class TriggerScript : MonoBehaviour
 			// true and this branch is skipped.
 			if (triggerAnimationEndedDontDestroy != null && !triggerAnimationEnded)
 			{
-				AITurretScript ats = triggerAnimationEndedDontDestroy.GetComponentInChildren(typeof(AITurretScript)) as AITurretScript;
-				if (ats != null)
+				AITurretScript turretScript = triggerAnimationEndedDontDestroy.GetComponentInChildren(typeof(AITurretScript)) as AITurretScript;
+				if (turretScript != null)
 				{
 					// if it's for a turret with animations, like a close animation, it will wait for the animation and save the script to check animation finished frame by frame
 					triggerAnimationEnded = true;
-					triggerAnimationEndedScript = ats;
+					triggerAnimationEndedScript = turretScript;
 					// This flag is set on the turret before its FinishedAnimation is polled below.
-					ats.DontDestroyAtEndOfAnimation = true;
+					turretScript.DontDestroyAtEndOfAnimation = true;
 				}
 				else
 				{
@@ -412,10 +412,10 @@ public class TriggerScript : MonoBehaviour
 			
 			if (triggerCustomTalkEnded)
 			{
-				GUICustomTalkScript gucts = GetComponent(typeof(GUICustomTalkScript)) as GUICustomTalkScript;
-				if (gucts != null)
+				GUICustomTalkScript talkScript = GetComponent(typeof(GUICustomTalkScript)) as GUICustomTalkScript;
+				if (talkScript != null)
 				{
-					if ( !gucts.TalkEnded )
+					if ( !talkScript.TalkEnded )
 					{
 						allTriggersActivated = false;
 					}
@@ -427,10 +427,10 @@ public class TriggerScript : MonoBehaviour
 			}
 			if (triggerCountdownEnded)
 			{
-				GUICountdownScript gucs = GetComponent(typeof(GUICountdownScript)) as GUICountdownScript;
-				if (gucs != null)
+				GUICountdownScript countdownScript = GetComponent(typeof(GUICountdownScript)) as GUICountdownScript;
+				if (countdownScript != null)
 				{
-					if ( !gucs.CountdownFinished )
+					if ( !countdownScript.CountdownFinished )
 					{
 						allTriggersActivated = false;
 					}
@@ -524,10 +524,10 @@ public class TriggerScript : MonoBehaviour
 			
 			if (triggerTetherActive)
 			{
-				TetherScript ats = GetComponent(typeof(TetherScript)) as TetherScript;
-				if (ats != null)
+				TetherScript tetherScript = GetComponent(typeof(TetherScript)) as TetherScript;
+				if (tetherScript != null)
 				{
-					if (!ats.IsTetherActive)
+					if (!tetherScript.IsTetherActive)
 					{
 						allTriggersActivated = false;
 					}
