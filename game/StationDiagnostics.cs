@@ -32,7 +32,7 @@ public class StationDiagnostics : MonoBehaviour
         "\n" + "MyThread-1001″ prio=1 tid=0x08508a28 nid=0x1bab waiting" + "\n" +
         "on condition [0xaa0d2000..0xaa0d3020]" + "\n" +
         "        at java.lang.Thread.sleep(Native Method)" + "\n" +
-        "        at java.lang.Thread.run(Thread.Quillan:595)" + "\n" +
+        "        at java.lang.Thread.run(Thread.java:595)" + "\n" +
         "MyThread-1000 prio=1 tid=0×08508520 nid=0x1baa waiting on condition [0xaa153000..0xaa153ea0]" + "\n" +
         "Low Memory Detector” daemon prio=1 tid=0x0843cf58 nid=0x1ba8 runnable [0x00000000..0x00000000]" + "\n" +
         "CompilerThread0″ daemon prio=1 tid=0x0843b930 nid=0x1ba7 waiting on condition [0x00000000..0xaa3eb808]" + "\n" +
