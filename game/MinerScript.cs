@@ -55,6 +55,7 @@ public class MinerScript : MonoBehaviour
 	private static float timeToNextAIPickUpSeconds = 0.0f;
 	private const float minTimeBetweenPickUpSeconds = 0.1f;
 	private const float maxTimeBetweenPickUpSeconds = 0.2f;
+	private const float animationCrossFadeSeconds = 0.2f;
 
 	/// <summary>
 	/// -1 means not looked up yet; the first miner fills these in for all the others.
@@ -320,7 +321,7 @@ public class MinerScript : MonoBehaviour
 							if (distance > runMinimumDistance) {
 								// Go for run....
 								running = true;
-								gameObject.animation.CrossFade(runAnimation, 0.2f, PlayMode.StopAll);
+								gameObject.animation.CrossFade(runAnimation, animationCrossFadeSeconds, PlayMode.StopAll);
 							} else {
 								// Nothing to do, continue with wait....
 							}
@@ -334,7 +335,7 @@ public class MinerScript : MonoBehaviour
 							running = false;
 							rigidbody.velocity = Vector3.zero;
 							waveTime = waveTimeMinimumSeconds + Random.value * (waveTimeMaximumSeconds - waveTimeMinimumSeconds);
-							gameObject.animation.CrossFade(waveAnimation, 0.2f, PlayMode.StopAll);
+							gameObject.animation.CrossFade(waveAnimation, animationCrossFadeSeconds, PlayMode.StopAll);
 						} else if (rigidbody != null) {
 							// Unit X direction, ±1. The miner faces the opposite way because the
 							// model faces -Z.
@@ -395,7 +396,7 @@ public class MinerScript : MonoBehaviour
 
 							// Here is the start sound effect (if we have one)
 							if (!string.IsNullOrEmpty(pickUpAnimation)) {
-								gameObject.animation.CrossFade(pickUpAnimation, 0.2f, PlayMode.StopAll);
+								gameObject.animation.CrossFade(pickUpAnimation, animationCrossFadeSeconds, PlayMode.StopAll);
 							}
 							if (pickUpStartSFX != null) {
 								AudioSource.PlayClipAtPoint(pickUpStartSFX, gameObject.transform.position, pickUpStartSFXVolume);
@@ -638,7 +639,7 @@ public class MinerScript : MonoBehaviour
 
 							// Pick up animation
 							if (!string.IsNullOrEmpty(pickUpAnimation)) {
-								gameObject.animation.CrossFade(pickUpAnimation, 0.2f, PlayMode.StopAll);
+								gameObject.animation.CrossFade(pickUpAnimation, animationCrossFadeSeconds, PlayMode.StopAll);
 							}
 
 							// Here is the start sound effect (if we have one)

@@ -38,6 +38,7 @@ public class PlayerScript : MonoBehaviour {
 	private float cameraYOffset = 0f;
 	private bool cameraYBlend = false;
 	private PlayerBoundaryScript.CameraBoundary cameraYBoundary = PlayerBoundaryScript.CameraBoundary.None;
+	private const float cameraBlendDoneDistance = 0.01f;	// a blend ends once the offset is this close to its aim
 	
 	/// <summary>
 	/// This is the most simultaneous drags that can be tracked. Beyond it new drags are ignored.
@@ -1241,12 +1242,12 @@ public class PlayerScript : MonoBehaviour {
 		// single frame. Moving to or from no boundary is not blended.
 		if (boundaryX != PlayerBoundaryScript.CameraBoundary.None && cameraXBoundary != PlayerBoundaryScript.CameraBoundary.None && boundaryX != cameraXBoundary)
 			cameraXBlend = true;
-		else if (cameraXBlend && Mathf.Abs (cameraXOffset - shiftX) < 0.01f)
+		else if (cameraXBlend && Mathf.Abs (cameraXOffset - shiftX) < cameraBlendDoneDistance)
 			cameraXBlend = false;
 		
 		if (boundaryY != PlayerBoundaryScript.CameraBoundary.None && cameraYBoundary != PlayerBoundaryScript.CameraBoundary.None && boundaryY != cameraYBoundary)
 			cameraYBlend = true;
-		else if (cameraYBlend && Mathf.Abs (cameraYOffset - shiftY) < 0.01f)
+		else if (cameraYBlend && Mathf.Abs (cameraYOffset - shiftY) < cameraBlendDoneDistance)
 			cameraYBlend = false;
 
 		cameraXBoundary = boundaryX;
